@@ -1,0 +1,13 @@
+namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core
+{
+   public enum CheckConnectionState
+   {
+      None = 0,
+
+      Success,
+
+      Failure,
+
+      InProgress
+   }
+}

@@ -1,0 +1,7 @@
+namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core
+{
+   public interface IClosable
+   {
+      void Close();
+   }
+}

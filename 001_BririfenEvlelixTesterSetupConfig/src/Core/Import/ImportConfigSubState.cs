@@ -1,0 +1,13 @@
+namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Import
+{
+   public enum ImportConfigSubState
+   {
+      Unconfigured,
+
+      Hidden,
+
+      Successful,
+
+      Error
+   }
+}

@@ -1,0 +1,9 @@
+namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core
+{
+   public enum NavigationType
+   {
+      Config,
+
+      Pages
+   }
+}

@@ -1,0 +1,9 @@
+namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service.XentryToolTip.Enumerations
+{
+    public enum MessageType
+    {
+        Message,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,9 @@
+namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
+{
+    public enum MessageBoxButtonType
+    {
+        Text,
+        Image,
+        TextImage
+    }
+}

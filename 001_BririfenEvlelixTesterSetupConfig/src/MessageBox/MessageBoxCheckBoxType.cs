@@ -1,0 +1,11 @@
+namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
+{
+    public enum MessageBoxCheckBoxType
+    {
+        None,
+        NetworkOrOnlineUpdate,
+        StartKeyOrVci,
+        OpenShellImport,
+        AirplaneMode
+    }
+}

@@ -1,0 +1,9 @@
+namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Navigation
+{
+    public enum NavigationIconState
+    {
+        Inactive,
+        Finished,
+        InProgress
+    }
+}

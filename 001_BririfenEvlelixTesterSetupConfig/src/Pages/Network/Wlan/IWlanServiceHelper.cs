@@ -1,0 +1,7 @@
+namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
+{
+    public interface IWlanServiceHelper
+    {
+        bool IsWlanServiceRunning { get; }
+    }
+}

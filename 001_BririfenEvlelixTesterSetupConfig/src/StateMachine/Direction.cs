@@ -1,0 +1,9 @@
+namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.StateMachine
+{
+    public enum Direction
+    {
+        Start,
+        Forward,
+        Backward
+    }
+}

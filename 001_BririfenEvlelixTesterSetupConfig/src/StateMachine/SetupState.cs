@@ -1,0 +1,12 @@
+namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.StateMachine
+{
+    public enum SetupState
+    {
+        Init,
+        Current,
+        ValidateApply,
+        ValidateSkip,
+        Next,
+        Exit,
+    }
+}

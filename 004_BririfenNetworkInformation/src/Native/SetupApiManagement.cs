@@ -35,7 +35,7 @@ namespace Bririfen.NetworkInformation.Native
         {
             ConfigManagerReturnCode result = ConfigManagerMethods.GetDevNodeStatus(out DeviceInstanceStatus status,
                                                                                    out ConfigManagerProblemCode problemCode,
-                                                                                   deviceInfoData.DevInst);
+                                                                                   deviceInfoData.DevInst, 0);
             StringBuilder sbFlags = new StringBuilder();
             foreach (DeviceInstanceStatus deviceInstanceStatus in Enum.GetValues(typeof(DeviceInstanceStatus)))
             {

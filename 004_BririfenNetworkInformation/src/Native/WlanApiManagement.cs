@@ -30,7 +30,7 @@ namespace Bririfen.NetworkInformation.Native
             uint wlanApiReturnValue = WlanApiMethods.WlanCloseHandle(clientHandle, IntPtr.Zero);
 
             var systemError = (SystemErrorCode)wlanApiReturnValue;
-            if (systemError != SystemErrorCode.ErrorSuccess)
+            if (systemError != SystemErrorCode.Success)
             {
                 if (systemError == SystemErrorCode.ErrorInvalidHandle)
                     throw new WlanApiException("The handle clientHandle was not found in the handle table.");
@@ -49,7 +49,7 @@ namespace Bririfen.NetworkInformation.Native
             uint wlanApiReturnValue = WlanApiMethods.WlanOpenHandle(version, IntPtr.Zero, ref version, ref clientHandle);
 
             var systemError = (SystemErrorCode)wlanApiReturnValue;
-            if (systemError != SystemErrorCode.ErrorSuccess)
+            if (systemError != SystemErrorCode.Success)
             {
                 if (systemError == SystemErrorCode.ErrorNotEnoughMemory)
                     throw new WlanApiException("Failed to allocate memory to create the client context.", new OutOfMemoryException());
@@ -80,7 +80,7 @@ namespace Bririfen.NetworkInformation.Native
             uint wlanApiReturnValue = WlanApiMethods.WlanQueryInterface(clientHandle, interfaceGuid, wlanInterfaceOpCode, IntPtr.Zero, out retBufferSize, out dataBufferPointer, out wlanOpcodeValueType);
 
             var systemError = (SystemErrorCode)wlanApiReturnValue;
-            if (systemError != SystemErrorCode.ErrorSuccess)
+            if (systemError != SystemErrorCode.Success)
             {
                 if (systemError == SystemErrorCode.ErrorNotFound)
                     returnValue = SignalStrengthHelper.GetDbmFromPercent(0);

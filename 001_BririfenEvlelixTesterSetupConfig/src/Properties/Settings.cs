@@ -17,13 +17,13 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Properties
 
         public static Settings Default => defaultInstance;
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\BackendServers.xml")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/BackendServers.xml")]
         public string BackendServersConfigPath => (string)this[nameof(BackendServersConfigPath)];
 
         [ApplicationScopedSetting, DefaultSettingValue("Tls12")]
         public System.Net.SecurityProtocolType BackendServersSecurityProtocol => (System.Net.SecurityProtocolType)this[nameof(BackendServersSecurityProtocol)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\BackendServers.xsd")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/BackendServers.xsd")]
         public string BackendServersValidatingSchema => (string)this[nameof(BackendServersValidatingSchema)];
 
         [ApplicationScopedSetting, DefaultSettingValue("OpenShellWithUnknownVci")]
@@ -53,13 +53,13 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Properties
         [ApplicationScopedSetting, DefaultSettingValue("True")]
         public bool FinalOverview_PageAvailable => (bool)this[nameof(FinalOverview_PageAvailable)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\Hottab.ini")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/Hottab.ini")]
         public string FunctionButtonsHottabIniPath => (string)this[nameof(FunctionButtonsHottabIniPath)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\FunctionButtonsMapping.xsd")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/FunctionButtonsMapping.xsd")]
         public string FunctionButtonsMappingValidationPath => (string)this[nameof(FunctionButtonsMappingValidationPath)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\FunctionButtonsMapping.xml")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/FunctionButtonsMapping.xml")]
         public string FunctionButtonsMappingXmlPath => (string)this[nameof(FunctionButtonsMappingXmlPath)];
 
         [ApplicationScopedSetting, DefaultSettingValue("C:\\Program Files\\ConfigAssist\\Tools\\FunctionButtons.exe")]
@@ -68,10 +68,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Properties
         [ApplicationScopedSetting, DefaultSettingValue("")]
         public string FunctionButtonsToolArguments => (string)this[nameof(FunctionButtonsToolArguments)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\Config.xsd")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/Config.xsd")]
         public string ImportConfigSchema => (string)this[nameof(ImportConfigSchema)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\UserSettings.xsd")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/UserSettings.xsd")]
         public string ImportUserSettingsSchema => (string)this[nameof(ImportUserSettingsSchema)];
 
         [ApplicationScopedSetting, DefaultSettingValue("http://localhost/")]
@@ -101,16 +101,16 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Properties
         [ApplicationScopedSetting, DefaultSettingValue("C:\\Program Files\\ConfigAssist\\Tools\\LegacyVciService.exe")]
         public string LegacyVciServiceFilePath => (string)this[nameof(LegacyVciServiceFilePath)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\Links.xml")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/Links.xml")]
         public string LinksXmlPath => (string)this[nameof(LinksXmlPath)];
 
         [ApplicationScopedSetting, DefaultSettingValue("C:\\Program Files\\ConfigAssist\\Tools\\MsEdgeLauncher.exe")]
         public string MsEdgeLauncher_Path => (string)this[nameof(MsEdgeLauncher_Path)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\NetworkAdapters.xml")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/NetworkAdapters.xml")]
         public string Network_Adapter_Path => (string)this[nameof(Network_Adapter_Path)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\NetworkAdapters.xsd")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/NetworkAdapters.xsd")]
         public string Network_Adapter_ValidatingSchema => (string)this[nameof(Network_Adapter_ValidatingSchema)];
 
         [ApplicationScopedSetting, DefaultSettingValue("10000")]
@@ -149,10 +149,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Properties
         [ApplicationScopedSetting, DefaultSettingValue("20")]
         public int Network_Wlan_SignalStrength_Weak => (int)this[nameof(Network_Wlan_SignalStrength_Weak)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\OnlineUpdate.xml")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/OnlineUpdate.xml")]
         public string OnlineUpdateConfigPath => (string)this[nameof(OnlineUpdateConfigPath)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\OnlineUpdate.xsd")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/OnlineUpdate.xsd")]
         public string OnlineUpdateValidatingSchema => (string)this[nameof(OnlineUpdateValidatingSchema)];
 
         [ApplicationScopedSetting, DefaultSettingValue("True")]
@@ -170,7 +170,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Properties
         [ApplicationScopedSetting, DefaultSettingValue("True")]
         public bool ShowXusDeactivated => (bool)this[nameof(ShowXusDeactivated)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\Contact.xml")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/Contact.xml")]
         public string StartKeyContactFilePath => (string)this[nameof(StartKeyContactFilePath)];
 
         [ApplicationScopedSetting, DefaultSettingValue("1000")]
@@ -239,7 +239,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Properties
         [ApplicationScopedSetting, DefaultSettingValue("3")]
         public int VideoControlsVisibleDelayInSeconds => (int)this[nameof(VideoControlsVisibleDelayInSeconds)];
 
-        [ApplicationScopedSetting, DefaultSettingValue("Data\\Welcome.mp4")]
+        [ApplicationScopedSetting, DefaultSettingValue("Data/Welcome.mp4")]
         public string WelcomeVideoPath => (string)this[nameof(WelcomeVideoPath)];
 
         [ApplicationScopedSetting, DefaultSettingValue("C:\\Program Files\\ConfigAssist\\Tools\\ToolTip.exe")]

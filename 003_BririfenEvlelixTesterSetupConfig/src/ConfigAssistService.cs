@@ -4,7 +4,6 @@ using System.Security.Principal;
 using Bririfen.ExtendableServiceHost.Core.Interfaces;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension.Manager;
 using SystemWrapper.IO;
-using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents.Contracts;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension.Properties;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension

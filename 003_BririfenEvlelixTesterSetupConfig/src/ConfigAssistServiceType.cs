@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Common.Logging;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents;
-using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents.Contracts;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents.Helpers;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents.Types;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension.Manager.Helpers;
@@ -207,7 +206,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension
             try
             {
                 DevconExitCode exitCode = Manager.ProtocolManager.SetDeviceEnabled(isEnabled, devconPath, hardwareId);
-                return exitCode == DevconExitCode.Succeed ? new NetworkOperationResult() : 
+                return exitCode == DevconExitCode.Success ? new NetworkOperationResult() : 
                     new NetworkOperationResult(exitCode.ToString());
             }
             catch (Exception exception)

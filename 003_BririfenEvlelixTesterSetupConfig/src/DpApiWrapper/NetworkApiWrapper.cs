@@ -1,6 +1,7 @@
 using System;
 using Common.Logging;
 using Evlelix.DiagnosisPlatform;
+using Evlelix.DiagnosisPlatform.Exceptions;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents.Types;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension.DpApiWrapper.Exceptions;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension.DpApiWrapper.Helper;
@@ -16,10 +17,18 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension.DpApiWrapper
 
     private static readonly ILog Logger = LogManager.GetLogger<NetworkApiWrapper>();
 
-    private readonly Network networkApi = new Network();
+    private readonly Network networkApi;
 
     private NetworkApiWrapper()
     {
+      try
+      {
+        networkApi = new Network();
+      }
+      catch (NetworkSettingsException exception)
+      {
+        throw new NetworkApiException("Could not initialize NetworkApiWrapper class due to an internal error.", exception);
+      }
     }
 
     public static NetworkApiWrapper Instance => LazyInitializer.Value;

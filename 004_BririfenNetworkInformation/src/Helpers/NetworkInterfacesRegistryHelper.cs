@@ -165,7 +165,7 @@ namespace Bririfen.NetworkInformation.Helpers
 			}
 		}
 
-		private static bool CompareDeviceAndNetConfigInstanceIds(string deviceId, string netConfigInstanceId)
+		internal static bool CompareDeviceAndNetConfigInstanceIds(string deviceId, string netConfigInstanceId)
 		{
 			return !string.IsNullOrWhiteSpace(deviceId)
 				   && deviceId.StartsWith(DevicesPrefix)

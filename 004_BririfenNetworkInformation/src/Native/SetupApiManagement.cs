@@ -223,7 +223,7 @@ namespace Bririfen.NetworkInformation.Native
         /// <param name="charBuffer">The char array holding the result.</param>
         /// <param name="isOnlyUseFirstEntry">Choose to either output only the first entry or all of them.</param>
         /// <returns></returns>
-        private static string GetDeviceRegistryPropertyMultiString(bool isSuccess, DevicePropertyCode code, char[] charBuffer, bool isOnlyUseFirstEntry)
+        internal static string GetDeviceRegistryPropertyMultiString(bool isSuccess, DevicePropertyCode code, char[] charBuffer, bool isOnlyUseFirstEntry)
         {
             string returnStr;
 

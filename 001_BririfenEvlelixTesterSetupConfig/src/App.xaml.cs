@@ -60,7 +60,7 @@ using SystemWrapper.IO;
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist
 {
     [ExcludeFromCodeCoverage]
-    public class App : Application, IDisposable
+    public partial class App : Application, IDisposable
     {
         /// <summary>
         /// The assembly name is used as the mutex name, as the process name searched by

@@ -184,7 +184,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Navigation
 
         private void CallbackExit()
         {
-            mediator.NotifyColleagues(MediatorMessage.ApplyCommand);
+            mediator.NotifyColleagues(MediatorMessage.ApplyToCommand, PageId.Exit);
         }
 
         private void CallbackExport()

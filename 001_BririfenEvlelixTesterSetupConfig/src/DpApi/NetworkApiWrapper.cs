@@ -152,7 +152,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi
         /// Gets the proxy configuration.
         /// </summary>
         /// <returns>The proxy configuration.</returns>
-        public ProxyConfiguration GetProxyConfiguration()
+        public Objects.ProxyConfiguration GetProxyConfiguration()
         {
             try
             {
@@ -237,7 +237,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi
         /// <param name="proxyConfiguration">The proxy configuration.</param>
         /// <returns></returns>
         /// <exception cref="NetworkApiException">Error while setting proxy configuration from DPAPI.</exception>
-        public void SetProxyConfiguration(ProxyConfiguration proxyConfiguration)
+        public void SetProxyConfiguration(Objects.ProxyConfiguration proxyConfiguration)
         {
             try
             {

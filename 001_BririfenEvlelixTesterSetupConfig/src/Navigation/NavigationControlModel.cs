@@ -177,8 +177,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Navigation
         private void CallbackBack()
         {
             var message = currentNavigationIcon?.PageState == PageState.Complete
-                ? MediatorMessage.BackButtonPressedFinished
-                : MediatorMessage.BackButtonPressedSkipped;
+                ? MediatorMessage.ApplyBackCommand
+                : MediatorMessage.SkipBackCommand;
             mediator.NotifyColleagues(message);
         }
 
@@ -209,8 +209,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Navigation
             bool isComplete = currentNavigationIcon?.PageState == PageState.Complete;
 
             MediatorMessage message = isInactive | isComplete
-                ? MediatorMessage.NavigationIconClickNotAllowed
-                : MediatorMessage.NavigationIconClick;
+                ? MediatorMessage.ApplyToCommand
+                : MediatorMessage.SkipToCommand;
 
             mediator.NotifyColleagues(message, icon?.NavigationPageId);
         }

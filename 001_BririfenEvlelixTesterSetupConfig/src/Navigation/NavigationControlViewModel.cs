@@ -46,11 +46,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Navigation
             // the registrations synchronously on that thread before the constructor continues.
             Dispatcher.CurrentDispatcher.Invoke(delegate
             {
-                _ = mediator.Register<NavigationOptions>(MediatorMessage.UpdateNavigationSelection,
+                mediator.Register<NavigationOptions>(MediatorMessage.UpdateNavigationSelection,
                     UpdateNavigationSelection);
-                _ = mediator.Register<NavigationOptions>(MediatorMessage.UpdateNavigationStatus,
+                mediator.Register<NavigationOptions>(MediatorMessage.UpdateNavigationStatus,
                     UpdateNavigationStatus);
-                _ = mediator.Register<ValueTuple<bool, bool, PageId>>(MediatorMessage.SetSkipAndApplyButtonsEnabled,
+                mediator.Register<ValueTuple<bool, bool, PageId>>(MediatorMessage.SetSkipAndApplyButtonsEnabled,
                     tuple => SetSkipAndApplyButtonsEnabled(tuple.Item1, tuple.Item2, tuple.Item3));
             });
 

@@ -103,27 +103,27 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Import
         /// </summary>
         public void SetFollowUpPageId()
         {
-            if (XdPad2ButtonStatus == ImportConfigSubState.Error || XdPad2ButtonStatus == ImportConfigSubState.Pending)
+            if (XdPad2ButtonStatus == ImportConfigSubState.Error || XdPad2ButtonStatus == ImportConfigSubState.Unconfigured)
             {
                 FollowUpPageId = PageId.Connections;
             }
-            else if (NetworkStatus == ImportConfigSubState.Error || NetworkStatus == ImportConfigSubState.Pending)
+            else if (NetworkStatus == ImportConfigSubState.Error || NetworkStatus == ImportConfigSubState.Unconfigured)
             {
                 FollowUpPageId = PageId.Network;
             }
-            else if (StartKeyStatus == ImportConfigSubState.Error || StartKeyStatus == ImportConfigSubState.Pending)
+            else if (StartKeyStatus == ImportConfigSubState.Error || StartKeyStatus == ImportConfigSubState.Unconfigured)
             {
                 FollowUpPageId = PageId.StartKey;
             }
-            else if (VCIStatus == ImportConfigSubState.Error || VCIStatus == ImportConfigSubState.Pending)
+            else if (VCIStatus == ImportConfigSubState.Error || VCIStatus == ImportConfigSubState.Unconfigured)
             {
                 FollowUpPageId = PageId.Vci;
             }
-            else if (XUSStatus == ImportConfigSubState.Error || XUSStatus == ImportConfigSubState.Pending)
+            else if (XUSStatus == ImportConfigSubState.Error || XUSStatus == ImportConfigSubState.Unconfigured)
             {
                 FollowUpPageId = PageId.OnlineUpdate;
             }
-            else if (VehicleNetworkStatus == ImportConfigSubState.Error || VehicleNetworkStatus == ImportConfigSubState.Pending)
+            else if (VehicleNetworkStatus == ImportConfigSubState.Error || VehicleNetworkStatus == ImportConfigSubState.Unconfigured)
             {
                 FollowUpPageId = PageId.VehicleNetwork;
             }

@@ -1,5 +1,4 @@
 using Common.Logging;
-using Bririfen.Evlelix.TesterSetup.ConfigAssist.Common;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.ExtensionMethods;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi.DownloadApi.Interfaces;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate.Enumerations;

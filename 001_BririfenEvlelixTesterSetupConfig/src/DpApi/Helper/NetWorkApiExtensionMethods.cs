@@ -2,7 +2,6 @@ using Evlelix.DiagnosisPlatform.ApplicationServer;
 using Evlelix.DiagnosisPlatform.ApplicationServer.Dto;
 using Evlelix.DiagnosisPlatform.Proxy;
 using Evlelix.DiagnosisPlatform.VehicleNetworkSettings.Objects;
-using Bririfen.Evlelix.TesterSetup.ConfigAssist.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 

@@ -1,5 +1,4 @@
 using Evlelix.DiagnosisPlatform.Interfaces;
-using Bririfen.Evlelix.TesterSetup.ConfigAssist.Common;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate.Enumerations;
 using System.Diagnostics.CodeAnalysis;
 

@@ -15,7 +15,6 @@ using System.Windows;
 using System.Windows.Input;
 using Common.Logging;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
-using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Constants;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.ExtensionMethods;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Wpf;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi;

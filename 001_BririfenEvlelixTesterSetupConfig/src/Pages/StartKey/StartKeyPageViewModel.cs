@@ -129,12 +129,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey
         public CheckConnectionState StateTestStartKey => Model.StateTestStartKey;
 
         /// <summary>
-        /// Gets the wait handle used in the StartKeyPage used for testing.
+        /// Gets the model's wait handle, which is reset while a start key check runs.
         /// </summary>
-        /// <remarks>
-        /// Note: Used in tests only.
-        /// </remarks>
-        public System.Threading.ManualResetEvent WaitHandle { get; } = new(true);
+        public System.Threading.ManualResetEvent WaitHandle => Model.WaitHandle;
 
         /// <summary>
         /// Initializes the necessary methods for page to work async.
@@ -178,7 +175,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey
             catch (SetupException exception)
             {
                 Logger.Error($"{nameof(LoadIdsAsync)} failed. Cause: {exception.Message}", exception);
-                messageBoxService.ShowErrorMessage(exception.Title, exception.Message, exception.CommentText);
+                messageBoxService.ShowErrorMessage(exception.Message, exception.Title, exception.CommentText);
             }
         }
 

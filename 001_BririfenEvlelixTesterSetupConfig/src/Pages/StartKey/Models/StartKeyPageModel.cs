@@ -15,7 +15,6 @@ using System.Windows;
 using System.Windows.Input;
 using Common.Logging;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
-using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Constants;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.ExtensionMethods;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Wpf;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi;
@@ -564,7 +563,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.Models
 
         private string zBusProgressStateText = string.Empty;
 
-        private ManualResetEvent WaitHandle { get; } = new ManualResetEvent(true);
+        public ManualResetEvent WaitHandle { get; } = new ManualResetEvent(true);
 
         /// <summary>
         /// The delay lets the in-progress icon animate for the given milliseconds; a duration of 0

@@ -112,7 +112,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.ViewModels
             catch (SetupException ex)
             {
                 Logger.Error($"StartKey export system info failed. Cause: {ex.Message}");
-                MessageBoxService.ShowErrorMessage(ex.Title, ex.Message, ex.CommentText);
+                MessageBoxService.ShowErrorMessage(ex.Message, ex.Title, ex.CommentText);
             }
 
             Logger.Info("Finished exporting device data.");

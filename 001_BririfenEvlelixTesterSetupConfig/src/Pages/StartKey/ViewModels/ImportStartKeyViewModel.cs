@@ -92,7 +92,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.ViewModels
         /// <summary>
         /// gets the start key status
         /// </summary>
-        public StartKey.StartKey.CheckState StartKeyCheckState
+        public StartKey.CheckState StartKeyCheckState
         {
             get { return this.Model.StartKeyCheckState; }
         }
@@ -198,7 +198,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.ViewModels
             try
             {
                 this.Model.LoadStartKeyFromUsb();
-                this.MessageBoxService.ShowOkMessage(Localization.Resources.StartKey_ImportUsb_Ok);
+                this.MessageBoxService.ShowOkMessage(Localization.Resources.StartKey_ImportUsb_Ok, string.Empty, false);
             }
             catch (SetupException exception)
             {
@@ -268,7 +268,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.ViewModels
                 ImportStartKeyViewModel.CheckStartKeyNotEmpty(inputStartKey);
 
                 this.Model.HandleManualStartKeyInput(inputStartKey);
-                this.MessageBoxService.ShowOkMessage(Localization.Resources.StartKey_ImportManualOk);
+                this.MessageBoxService.ShowOkMessage(Localization.Resources.StartKey_ImportManualOk, string.Empty, false);
                 this.UpdateStartKeyDate();
             }
             catch (SetupException exception)
@@ -282,7 +282,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.ViewModels
 
         private void HandleSetupException(SetupException exception)
         {
-            this.MessageBoxService.ShowErrorMessage(exception.Title, exception.Message, exception.CommentText);
+            this.MessageBoxService.ShowErrorMessage(exception.Message, exception.Title, exception.CommentText);
         }
 
         private void ImportStartKeyUsbFallback()
@@ -294,12 +294,12 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.ViewModels
                 try
                 {
                     this.Model.ImportStartKeyUsbFallback(selectedFile);
-                    this.MessageBoxService.ShowOkMessage(Localization.Resources.StartKey_ImportUsb_Ok);
+                    this.MessageBoxService.ShowOkMessage(Localization.Resources.StartKey_ImportUsb_Ok, string.Empty, false);
                 }
                 catch (SetupException exception)
                 {
                     ImportStartKeyViewModel.Logger.Error($"Import or Loading StartKey manually failed. Cause: {exception.Message}", exception);
-                    this.MessageBoxService.ShowErrorMessage(exception.Title, exception.Message, exception.CommentText);
+                    this.MessageBoxService.ShowErrorMessage(exception.Message, exception.Title, exception.CommentText);
                 }
             }
         }

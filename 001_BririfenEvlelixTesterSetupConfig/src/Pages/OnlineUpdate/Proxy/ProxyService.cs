@@ -42,7 +42,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate.Proxy
             return proxy;
         }
 
-        private bool IsEmptyProxy(DpApi.Proxy proxy)
+        private bool IsEmptyProxy(DpApi.Objects.Proxy proxy)
         {
             return proxy.Address == null && proxy.Port == 0 && proxy.UserName == null && proxy.Password == null;
         }

@@ -3,7 +3,7 @@ using System.Net;
 using System.Threading.Tasks;
 
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi.DownloadApi.Interfaces;
-using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Extensions;
+using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.ExtensionMethods;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate.Enumerations;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate.HttpClient;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate.HttpClient.Exceptions;

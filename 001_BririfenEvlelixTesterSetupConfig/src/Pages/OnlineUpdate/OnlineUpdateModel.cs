@@ -558,9 +558,9 @@ public class OnlineUpdateModel : INotifyPropertyChanged
 
         if (this.configAssistServiceHelper.IsXusManagerEnabled)
         {
-            // Runs in the background, so the settings object used below is the one read from the
-            // config manager.
-            _ = Task.Run(() => this.OnlineUpdateSettings = this.xusService.AdjustConfigurationInDependencyXusMode(this.OnlineUpdateSettings).Result);
+            // Waits on a pool thread for the XUS manager's state, so the settings used below are the
+            // adjusted ones.
+            this.OnlineUpdateSettings = Task.Run(() => this.xusService.AdjustConfigurationInDependencyXusMode(this.OnlineUpdateSettings)).Result;
         }
 
         var onlineUpdateConfig = new ConfigOnlineUpdate

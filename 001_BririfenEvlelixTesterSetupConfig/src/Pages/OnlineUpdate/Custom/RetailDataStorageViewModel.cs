@@ -158,7 +158,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate.Custom
                     {
                         this.Model.XusMode = xusMode;
                     },
-                    () => { });
+                    () => this.OnPropertyChanged(nameof(this.XusMode)));
             }
         }
 

@@ -8,6 +8,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core
 
       Failure,
 
-      InProgress
+      InProgress,
+
+      Warning,
+
+      Unknown
    }
 }

@@ -12,6 +12,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents.Types
         Connecting,
 
         [EnumMember]
-        Connected
+        Connected,
+
+        [EnumMember]
+        Disconnected
     }
 }

@@ -16,7 +16,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents.Types
         WPA,
 
         [EnumMember]
-        WPA2
+        WPA2,
+
+        [EnumMember]
+        None
         #endregion
     }
 }

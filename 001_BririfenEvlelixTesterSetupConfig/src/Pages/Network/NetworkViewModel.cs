@@ -338,9 +338,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network
                 this.NetworkConfigImport(networkConfig);
                 if (!this.IsInternetConnectedAfterImport())
                 {
-                    throw new ConfigException(Title: "Import Network Error",
-                        CommentText: "Device not online, after importing configuration",
-                        TranslatableCommentText: string.Empty,
+                    throw new ConfigException(title: "Import Network Error",
+                        message: "Device not online, after importing configuration",
+                        commentText: string.Empty,
                         errorCode: ErrorCode.Network_Internet_No_Connectivity);
                 }
             }
@@ -460,9 +460,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network
                     case HardwareAdapterState.WlanIssues:
                         break;
                     default:
-                        throw new NetworkException(Title: Resources.MessageBox_Skip_Really_Title,
-                            CommentText: Resources.Network_Skip_Wlan_NoConnection,
-                            TranslatableCommentText: string.Empty,
+                        throw new NetworkException(title: Resources.MessageBox_Skip_Really_Title,
+                            message: Resources.Network_Skip_Wlan_NoConnection,
+                            commentText: string.Empty,
                             errorCode: ErrorCode.Network_Wlan_NotConnected);
                 }
             }

@@ -209,7 +209,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service.VehicleNetworkS
                     IpAutomatic = vehicleNetworkInterfaceSettings.IsDhcpEnabled,
                     Subnetmask = vehicleNetworkInterfaceSettings.SubnetMask,
                 },
-                Protocol = InternetProtocol.IPv4
+                Protocol = InternetProtocol.Ipv4
             };
             _configAssistServiceHelper.SaveIpSettings(usb2LanNetCfgId, usb2LanHardwareId, adapterIpSettings);
         }

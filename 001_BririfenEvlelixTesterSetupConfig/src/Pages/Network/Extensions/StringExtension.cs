@@ -17,9 +17,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Extensions
             switch (cipherAlgorithm)
             {
                 case "CCMP":
-                    return ConfigAssistServiceComponents.Types.WlanEncryption.Aes;
+                    return ConfigAssistServiceComponents.Types.WlanEncryption.AES;
                 case "TKIP":
-                    return ConfigAssistServiceComponents.Types.WlanEncryption.Tkip;
+                    return ConfigAssistServiceComponents.Types.WlanEncryption.TKIP;
                 default:
                     return ConfigAssistServiceComponents.Types.WlanEncryption.None;
             }
@@ -39,11 +39,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Extensions
             switch (authAlgorithm)
             {
                 case "WPA PSK":
-                    return WlanSecurity.WpAwPaPsk;
+                    return WlanSecurity.WPA;
                 case "RSNA PSK":
-                    return WlanSecurity.WpA2Psk;
+                    return WlanSecurity.WPA2;
                 default:
-                    return WlanSecurity.OpenSystem;
+                    return WlanSecurity.Open;
             }
         }
 

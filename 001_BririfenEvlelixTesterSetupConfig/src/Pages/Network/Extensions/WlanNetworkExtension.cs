@@ -15,8 +15,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Extensions
             return new Types.WlanNetwork
             {
                 Encryption = StringExtension.ConvertEncryption(network.DefaultCipherAlgorithm),
-                State = WlanConnectionState.Unknown,
-                KeyType = WlanKeyType.Unknown,
+                State = WlanConnectionState.None,
+                KeyType = WlanKeyType.None,
                 Security = StringExtension.SecurityFromEncryption(network.DefaultAuthAlgorithm),
                 SignalStrength = Types.WlanNetwork.ConvertSignalStrengthFromInt(signalStrength),
                 SignalStrengthBuffer = new List<int> { signalStrength },

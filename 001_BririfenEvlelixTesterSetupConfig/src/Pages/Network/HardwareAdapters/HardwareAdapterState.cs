@@ -11,6 +11,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.HardwareAdapte
         WlanDisabled,
         LanConnected,
         LanIssues,
-        LanDisabled
+        LanDisabled,
+        LanOn,
+        LanOff
     }
 }

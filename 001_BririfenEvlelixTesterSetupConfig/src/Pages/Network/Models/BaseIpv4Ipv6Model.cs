@@ -119,7 +119,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
         protected virtual SettingsIp IpSettings { get {
                 // Any protocol other than IPv4 maps to the Ipv6 block, so only an exact IPv4 value
                 // selects Ipv4.
-                return Settings.Protocol != InternetProtocol.IPv4 ? Settings.Ipv6 : Settings.Ipv4;
+                return Settings.Protocol != InternetProtocol.Ipv4 ? Settings.Ipv6 : Settings.Ipv4;
             } 
             // The incoming values are copied into the currently selected block rather than
             // replacing it, going through the public setters so that each field that differs

@@ -31,7 +31,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
   using Extensions;
   using HardwareAdapters;
   using Interface;
-  using Localization.Resources;
+  using Localization;
   using Types;
   using Wlan;
 
@@ -54,11 +54,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
     /// Manual security, encryption and key type live on the model, while ManualSsid and ManualKey
     /// live in the settings object; these defaults apply until Init or Import overwrite them.
     /// </summary>
-    private WlanEncryption manualEncryption = WlanEncryption.Tkip;
+    private WlanEncryption manualEncryption = WlanEncryption.TKIP;
 
-    private WlanKeyType manualKeyType = WlanKeyType.Passphrase;
+    private WlanKeyType manualKeyType = WlanKeyType.ASCII;
 
-    private WlanSecurity manualSecurity = WlanSecurity.Wpa2Psk;
+    private WlanSecurity manualSecurity = WlanSecurity.WPA2;
 
     /// <summary>
     /// Assigned only through the Settings setter, which uses an "as" cast, so assigning anything
@@ -222,14 +222,14 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
         if (this.manualSecurity != value)
         {
           this.manualSecurity = value;
-          if (value == WlanSecurity.Wpa2Psk)
+          if (value == WlanSecurity.WPA2)
           {
-            this.ManualEncryption = WlanEncryption.Aes;
+            this.ManualEncryption = WlanEncryption.AES;
           }
 
-          if (value == WlanSecurity.WpaPsk)
+          if (value == WlanSecurity.WPA)
           {
-            this.ManualEncryption = WlanEncryption.Tkip;
+            this.ManualEncryption = WlanEncryption.TKIP;
           }
 
           this.OnPropertyChanged(nameof(this.ManualSecurity));
@@ -521,17 +521,17 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
           // Setting the field to the opposite protocol first guarantees that UpdateProtocol sees a
           // difference and raises all its notifications, even when the protocol is already the
           // imported one.
-          this.settings.Protocol = InternetProtocol.IPv6;
+          this.settings.Protocol = InternetProtocol.Ipv6;
 
           // Setting the property triggers other updates (UI)
-          this.Protocol = InternetProtocol.IPv4;
+          this.Protocol = InternetProtocol.Ipv4;
         }
         else
         {
-          this.settings.Protocol = InternetProtocol.IPv4;
+          this.settings.Protocol = InternetProtocol.Ipv4;
 
           // Setting the property triggers other updates (UI)!
-          this.Protocol = InternetProtocol.IPv6;
+          this.Protocol = InternetProtocol.Ipv6;
         }
 
         if (importFailed)
@@ -597,13 +597,13 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
       if (!this.isFirstInitDone)
       {
         this.AutomaticSetup = true;
-        this.Security = WlanSecurity.Wpa2Psk;
-        this.Encryption = WlanEncryption.Tkip;
-        this.KeyType = WlanKeyType.Passphrase;
+        this.Security = WlanSecurity.WPA2;
+        this.Encryption = WlanEncryption.TKIP;
+        this.KeyType = WlanKeyType.ASCII;
 
-        this.ManualSecurity = WlanSecurity.Wpa2Psk;
-        this.ManualEncryption = WlanEncryption.Aes;
-        this.ManualKeyType = WlanKeyType.Passphrase;
+        this.ManualSecurity = WlanSecurity.WPA2;
+        this.ManualEncryption = WlanEncryption.AES;
+        this.ManualKeyType = WlanKeyType.ASCII;
 
         this.isFirstInitDone = true;
       }
@@ -611,15 +611,15 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
       if (!this.IsSettingsImported)
       {
         // Forcing IPv4 here means the IPv4 branch below is always the one that runs.
-        this.Protocol = InternetProtocol.IPv4;
+        this.Protocol = InternetProtocol.Ipv4;
         SettingsWlan entryWlanSettings = this.networkInterfaceManager.GetCurrentWlanSettings();
         this.settings.MacAddress = entryWlanSettings.MacAddress;
-        if (this.Protocol == InternetProtocol.IPv4)
+        if (this.Protocol == InternetProtocol.Ipv4)
         {
           this.IpSettings = entryWlanSettings.Ipv4;
           this.settings.Ipv6 = entryWlanSettings.Ipv6;
         }
-        else if (this.Protocol == InternetProtocol.IPv6)
+        else if (this.Protocol == InternetProtocol.Ipv6)
         {
           this.settings.Ipv4 = entryWlanSettings.Ipv4;
           this.IpSettings = entryWlanSettings.Ipv6;
@@ -778,7 +778,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
         Encryption = this.settings.Encryption.ToString(),
         Ipv4 = ipv4,
         Ipv6 = ipv6,
-        IsIpv4 = this.settings.Protocol == InternetProtocol.IPv4,
+        IsIpv4 = this.settings.Protocol == InternetProtocol.Ipv4,
         KeyFormat = this.settings.Security.ToString(),
         KeyType = this.settings.KeyType.ToString(),
         Ssid = this.settings.Ssid,

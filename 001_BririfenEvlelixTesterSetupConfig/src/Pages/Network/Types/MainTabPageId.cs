@@ -4,6 +4,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Types
     {
         Wlan,
         Lan,
-        Proxy
+        Proxy,
+        Standard
     }
 }

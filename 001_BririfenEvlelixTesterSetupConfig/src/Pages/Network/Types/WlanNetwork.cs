@@ -220,7 +220,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Types
                 WlanSsid = HiddenWlanSsid,
                 DecodedSsid = HiddenWlanSsid,
                 IsHidden = true,
-                Encryption = WlanEncryption.Disabled,
+                Encryption = WlanEncryption.None,
                 SignalStrength = WlanSignalStrength.Strong
             };
         }

@@ -70,11 +70,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Validators
             }
 
             string failureString = string.Empty;
-            if (keyType == WlanKeyType.AsciiKey)
+            if (keyType == WlanKeyType.ASCII)
             {
                 failureString = Resources.Network_Validation_Hint_Invalid_Wlan_Key_Length_Ascii;
             }
-            else if (keyType == WlanKeyType.HexKey)
+            else if (keyType == WlanKeyType.Hexadecimal)
             {
                 failureString = Resources.Network_Validation_Hint_Invalid_Wlan_Key_Length_Hex;
             }
@@ -88,12 +88,12 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Validators
 
         private bool IsValidAsciiKey(WlanKeyType keyType, SecureString keyword)
         {
-            return keyType == WlanKeyType.AsciiKey && keyword.IsLengthValidAscii();
+            return keyType == WlanKeyType.ASCII && keyword.IsLengthValidAscii();
         }
 
         private bool IsValidHexKey(WlanKeyType keyType, SecureString keyword)
         {
-            return keyType == WlanKeyType.HexKey && keyword.IsLengthValidHex();
+            return keyType == WlanKeyType.Hexadecimal && keyword.IsLengthValidHex();
         }
 
         #endregion

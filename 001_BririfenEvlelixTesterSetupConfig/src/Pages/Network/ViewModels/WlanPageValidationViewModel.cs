@@ -6,10 +6,8 @@ using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Validation;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Localization;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models;
-using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models.Import;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Validators;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents.Types;
-using Bririfen.Evlelix.Utilities;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.ViewModels
 {

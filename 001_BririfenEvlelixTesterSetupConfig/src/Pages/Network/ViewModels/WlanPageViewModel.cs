@@ -6,7 +6,6 @@ using Common.Logging;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration.Types;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Wpf.Mvvm;
-using Bririfen.Evlelix.TesterSetup.ConfigAssist.DhcpDns;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Localization;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Config;
@@ -46,10 +45,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.ViewModels
             SelectWpa2Command = new RelayCommand(() => Model.ManualSecurity = WlanSecurity.WPA2);
             SelectWpaCommand = new RelayCommand(() => Model.ManualSecurity = WlanSecurity.WPA);
 
-            SelectTkipCommand = new RelayCommand(() => Model.ManualEncryption = WlanEncryption.Tkip);
-            SelectAesCommand = new RelayCommand(() => Model.ManualEncryption = WlanEncryption.Aes);
-            SelectAsciiCommand = new RelayCommand(() => ManualKeyType = WlanKeyType.Ascii);
-            SelectHexCommand = new RelayCommand(() => ManualKeyType = WlanKeyType.Hex);
+            SelectTkipCommand = new RelayCommand(() => Model.ManualEncryption = WlanEncryption.TKIP);
+            SelectAesCommand = new RelayCommand(() => Model.ManualEncryption = WlanEncryption.AES);
+            SelectAsciiCommand = new RelayCommand(() => ManualKeyType = WlanKeyType.ASCII);
+            SelectHexCommand = new RelayCommand(() => ManualKeyType = WlanKeyType.Hexadecimal);
 
             SetIpv4Command = new RelayCommand(() => Model.Protocol = InternetProtocol.Ipv4);
             SetIpv6Command = new RelayCommand(() => Model.Protocol = InternetProtocol.Ipv6);
@@ -386,7 +385,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.ViewModels
         public void Init()
         {
             Model.Init();
-            ValidationViewModel.RunValidationOfAllInputValues(Model);
+            ValidationViewModel.RunValidationOfAllInputValues(Model, true);
             ValidationViewModel.RunValidationManualKeyAndKeyType(ManualKey, ManualKeyType);
         }
 

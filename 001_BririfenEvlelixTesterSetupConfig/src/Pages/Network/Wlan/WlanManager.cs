@@ -257,7 +257,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
                                     DecodedSsid = ssid,
                                     WlanSsid = WlanNetwork.EncodeWlanSsid(ssid),
                                     HexSsid = string.Empty,
-                                    SignalStrength = WlanSignalStrength.AtLeastMinus55DBm,
+                                    SignalStrength = WlanSignalStrength.Strong,
                                     SignalStrengthBuffer = new List<int> { 100 }
                                 };
             // Candidates are tried in this order: WPA2 with AES, WPA1 with TKIP, WPA1 with AES,
@@ -266,23 +266,23 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
                                      {
                                          new WlanNetwork(hiddenNetwork)
                                          {
-                                             Security = WlanSecurity.SecureWlanSecurity,
-                                             Encryption = WlanEncryption.AesWlanEncryption
+                                             Security = WlanSecurity.WPA2,
+                                             Encryption = WlanEncryption.AES
                                          }, // WPA2
                                          new WlanNetwork(hiddenNetwork)
                                          {
-                                             Security = WlanSecurity.InsecureWlanSecurity,
-                                             Encryption = WlanEncryption.TkipWlanEncryption
+                                             Security = WlanSecurity.WPA,
+                                             Encryption = WlanEncryption.TKIP
                                          }, // WPA1
                                          new WlanNetwork(hiddenNetwork)
                                          {
-                                             Security = WlanSecurity.InsecureWlanSecurity,
-                                             Encryption = WlanEncryption.AesWlanEncryption
+                                             Security = WlanSecurity.WPA,
+                                             Encryption = WlanEncryption.AES
                                          }, // WPA1 Alt.
                                          new WlanNetwork(hiddenNetwork)
                                          {
-                                             Security = WlanSecurity.SecureWlanSecurity,
-                                             Encryption = WlanEncryption.TkipWlanEncryption
+                                             Security = WlanSecurity.WPA2,
+                                             Encryption = WlanEncryption.TKIP
                                          } // WPA2 Alt.
                                      };
             // Doubles the queue to eight: after the four pairings, each one is tried again with
@@ -407,7 +407,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
                                              StringComparison.Ordinal);
                     if (doNotFireEvent)
                     {
-                        connectingNetwork.State = WlanConnectionState.NotConnected;
+                        connectingNetwork.State = WlanConnectionState.Disconnected;
                         // With candidates left, the next one is started and its Connecting entry
                         // is shown; ConnectionAttemptNetwork now refers to that new candidate.
                         if (connectingNetworkQueue.Count > 0)
@@ -520,7 +520,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
                         hiddenNetworkList.Add(wlanNetwork);
                     }
                 }
-                else if (wlanNetwork.Security != WlanSecurity.NonWlanSecurity
+                else if (wlanNetwork.Security != WlanSecurity.None
                          && !newWlanNetworkList.Contains(wlanNetwork))
                 {
                     // An entry matching the connected network by equality or by SSID is marked
@@ -536,7 +536,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
                     }
                     else
                     {
-                        wlanNetwork.State = WlanConnectionState.NotConnected;
+                        wlanNetwork.State = WlanConnectionState.Disconnected;
                     }
 
                     newWlanNetworkList.Add(wlanNetwork);

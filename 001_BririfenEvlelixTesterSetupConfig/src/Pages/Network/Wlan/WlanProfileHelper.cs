@@ -271,12 +271,12 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
 
             if ((wlanKey.Length >= KeyLengthAsciiMin) && (wlanKey.Length <= KeyLengthAsciiMax))
             {
-                return ConfigAssistServices.WlanKeyType.Passphrase;
+                return ConfigAssistServices.WlanKeyType.ASCII;
             }
 
             if (wlanKey.Length == KeyLengthHex)
             {
-                return ConfigAssistServices.WlanKeyType.NetworkKey;
+                return ConfigAssistServices.WlanKeyType.Hexadecimal;
             }
 
             throw new NetworkException(Resources.Common_Error, Resources.Network_Validation_Error_Invalid_Wlan_Key, Resources.Network_Validation_Hint_Invalid_Wlan_Key, ErrorCode.Network_Wlan_Invalid_Keyword);
@@ -331,9 +331,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
         {
             string result = security switch
             {
-                ConfigAssistServices.WlanSecurity.WpaTkip => XmlSecurityStringWpaPsk,
-                ConfigAssistServices.WlanSecurity.Wpa2Aes => XmlSecurityStringWpa2Psk,
-                ConfigAssistServices.WlanSecurity.Wep => XmlSecurityStringWep,
+                ConfigAssistServices.WlanSecurity.WPA => XmlSecurityStringWpaPsk,
+                ConfigAssistServices.WlanSecurity.WPA2 => XmlSecurityStringWpa2Psk,
+                ConfigAssistServices.WlanSecurity.WEP => XmlSecurityStringWep,
                 _ => XmlSecurityStringOpen,
             };
             return result;
@@ -354,8 +354,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
         {
             string keyType = wlanKeyType switch
             {
-                ConfigAssistServices.WlanKeyType.Passphrase => XmlKeyTypeStringPassPhrase,
-                ConfigAssistServices.WlanKeyType.NetworkKey => XmlKeyTypeStringNetworkKey,
+                ConfigAssistServices.WlanKeyType.ASCII => XmlKeyTypeStringPassPhrase,
+                ConfigAssistServices.WlanKeyType.Hexadecimal => XmlKeyTypeStringNetworkKey,
                 _ => XmlStringNone,
             };
             return keyType;
@@ -365,8 +365,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
         {
             var result = encryption switch
             {
-                "TKIP" => ConfigAssistServices.WlanEncryption.Tkip,
-                "AES" => ConfigAssistServices.WlanEncryption.Aes,
+                "TKIP" => ConfigAssistServices.WlanEncryption.TKIP,
+                "AES" => ConfigAssistServices.WlanEncryption.AES,
                 _ => ConfigAssistServices.WlanEncryption.None,
             };
             return result;
@@ -376,8 +376,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
         {
             ConfigAssistServices.WlanKeyType result = keyType switch
             {
-                XmlKeyTypeStringPassPhrase => ConfigAssistServices.WlanKeyType.Passphrase,
-                XmlKeyTypeStringNetworkKey => ConfigAssistServices.WlanKeyType.NetworkKey,
+                XmlKeyTypeStringPassPhrase => ConfigAssistServices.WlanKeyType.ASCII,
+                XmlKeyTypeStringNetworkKey => ConfigAssistServices.WlanKeyType.Hexadecimal,
                 _ => ConfigAssistServices.WlanKeyType.None,
             };
             return result;
@@ -387,13 +387,13 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
         {
             ConfigAssistServices.WlanSecurity result = security switch
             {
-                XmlSecurityStringWpaPsk => ConfigAssistServices.WlanSecurity.WpaTkip,
-                XmlSecurityStringWpa2Psk => ConfigAssistServices.WlanSecurity.Wpa2Aes,
+                XmlSecurityStringWpaPsk => ConfigAssistServices.WlanSecurity.WPA,
+                XmlSecurityStringWpa2Psk => ConfigAssistServices.WlanSecurity.WPA2,
                 _ => ConfigAssistServices.WlanSecurity.Open,
             };
             if (security.Equals(XmlSecurityStringWep))
             {
-                result = ConfigAssistServices.WlanSecurity.Wep;
+                result = ConfigAssistServices.WlanSecurity.WEP;
             }
 
             return result;

@@ -181,12 +181,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
       }
       catch (ConfigAssistServiceException e)
       {
-        throw new NetworkException(
-          Resources.Common_Error,
-          Resources.Network_Error_Proxy_WriteFailed,
-          e.Message,
-          ErrorCode.Network_Proxy_Write_Failed,
-          e);
+        throw new NetworkException(e);
       }
 
       this.ConfigurationChanged = false;

@@ -110,6 +110,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.ViewModels
             SetIpv6Command = new RelayCommand(() => Model.Protocol = InternetProtocol.Ipv6, () => true);
             SetIpAutomaticallyCommand = new RelayCommand(SetIpAndDnsAutomatically, () => true);
             SetIpManuallyCommand = new RelayCommand(SetIpAndDnsManually, () => true);
+            SetDnsAutomaticallyCommand = new RelayCommand(() => Model.DnsAutomatic = true, () => true);
             SetDnsManuallyCommand = new RelayCommand(SetIpAndDnsManually, () => true);
         }
 

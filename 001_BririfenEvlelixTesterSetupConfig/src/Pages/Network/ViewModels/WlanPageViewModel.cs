@@ -54,6 +54,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.ViewModels
             SetIpv6Command = new RelayCommand(() => Model.Protocol = InternetProtocol.Ipv6);
             SetIpAutomaticallyCommand = new RelayCommand(SetIpAndDnsAutomatically);
             SetIpManuallyCommand = new RelayCommand(SetIpAndDnsManually);
+            SetDnsAutomaticallyCommand = new RelayCommand(() => Model.DnsAutomatic = true);
             SetDnsManuallyCommand = new RelayCommand(SetIpAndDnsManually);
             ConnectButtonCommand = new RelayCommand(OnConnectButtonPressed);
             CloseButtonCommand = new RelayCommand(OnCancelButtonPressed);

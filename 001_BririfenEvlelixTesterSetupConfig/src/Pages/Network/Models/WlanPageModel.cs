@@ -214,8 +214,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
     {
       get => this.manualSecurity;
 
-      // Picking a security mode also picks its matching encryption: Wpa2Psk forces Aes and WpaPsk
-      // forces Tkip, while any other mode keeps the current ManualEncryption. The encryption
+      // Picking a security mode also picks its matching encryption: WPA2 forces AES and WPA
+      // forces TKIP, while any other mode keeps the current ManualEncryption. The encryption
       // notification fires before the security one.
       set
       {

@@ -24,8 +24,7 @@ using Xunit;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
-    /// <summary>The vehicle network page's jobs against the platform stand-in, whose state all its users share.</summary>
-    [Collection("DiagnosisPlatform state")]
+    /// <summary>The vehicle network page's jobs against the platform stand-in.</summary>
     public class VehicleNetworkPageTests
     {
         private static readonly CryptoService Crypto = new CryptoService();
@@ -62,17 +61,26 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
         [Fact]
         public void AutomaticProxy_CopiesThePlatformProxy_AndItsPasswordIsReadBackDecrypted()
         {
-            NetworkApiWrapper.Instance.SetProxyConfiguration(new ProxyConfiguration
+            var systemProxy = NetworkApiWrapper.Instance.GetProxyConfiguration();
+            ProxyPageModel readBack;
+            try
             {
-                ProxyEnabled = true,
-                Proxy = new Proxy { Address = "proxy.example", Port = 3128, UserName = "user", Password = "secret" }
-            });
-            var proxy = new ProxyPageModel(NewService("192.168.10.20"), new ProxySettingsFactory()) { IsProxyEnabled = true };
-            proxy.SetProxyAutomatically();
-            proxy.Save();
+                // Switched off, so that the HTTP of other tests goes on without it; the copy takes it all the same.
+                NetworkApiWrapper.Instance.SetProxyConfiguration(new ProxyConfiguration
+                {
+                    Proxy = new Proxy { Address = "proxy.example", Port = 3128, UserName = "user", Password = "secret" }
+                });
+                var proxy = new ProxyPageModel(NewService("192.168.10.20"), new ProxySettingsFactory()) { IsProxyEnabled = true };
+                proxy.SetProxyAutomatically();
+                proxy.Save();
 
-            var readBack = new ProxyPageModel(ReadBackService(), new ProxySettingsFactory());
-            readBack.Init();
+                readBack = new ProxyPageModel(ReadBackService(), new ProxySettingsFactory());
+                readBack.Init();
+            }
+            finally
+            {
+                NetworkApiWrapper.Instance.SetProxyConfiguration(systemProxy);
+            }
 
             Assert.True(readBack.IsProxyEnabled && readBack.IsAutomaticProxyEnabled);
             Assert.Equal(("proxy.example", "3128", "user", "secret"),

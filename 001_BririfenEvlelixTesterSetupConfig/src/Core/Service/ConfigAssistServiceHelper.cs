@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
+using System.Net.Sockets;
 using System.ServiceModel;
 using Common.Logging;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration;
@@ -18,13 +20,14 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service
 {
     /// <summary>
     /// Client of the ConfigAssist service (the contract <see cref="INetworkImplementedContract"/>),
-    /// reached through the client endpoint "ConfigAssistService" of the program's configuration. A
+    /// reached over NetTcpBinding at the address "ConfigAssistServiceAddress" of the program's
+    /// configuration, the address that the service host serves at. A
     /// service that cannot be reached raises a <see cref="ConfigAssistServiceException"/>; a
     /// faulted result raises the exception its callers catch.
     /// </summary>
     public class ConfigAssistServiceHelper : IConfigAssistServiceHelper
     {
-        private const string EndpointConfigurationName = "ConfigAssistService";
+        private const string ServiceAddressKey = "ConfigAssistServiceAddress";
 
         private static readonly ILog Logger = LogManager.GetLogger(typeof(ConfigAssistServiceHelper));
 
@@ -129,14 +132,14 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service
 
         private T Call<T>(Func<INetworkImplementedContract, T> call)
         {
-            var factory = new ChannelFactory<INetworkImplementedContract>(EndpointConfigurationName);
+            var factory = new ChannelFactory<INetworkImplementedContract>(new NetTcpBinding(), ConfigurationManager.AppSettings[ServiceAddressKey]);
             try
             {
                 var result = call(factory.CreateChannel());
                 factory.Close();
                 return result;
             }
-            catch (Exception ex) when (ex is CommunicationException || ex is TimeoutException)
+            catch (Exception ex) when (ex is CommunicationException || ex is TimeoutException || ex is SocketException)
             {
                 Logger.Error($"The ConfigAssistService at '{factory.Endpoint.Address}' could not be reached: {ex.Message}");
                 var comment = applicationMode.IsXdPad() ? Resources.ConfigAssistService_NotFound_Kit4 : Resources.ConfigAssistService_NotFound_OpenShell;

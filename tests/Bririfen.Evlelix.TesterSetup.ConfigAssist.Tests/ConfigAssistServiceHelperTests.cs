@@ -11,6 +11,7 @@ using Xunit;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
+    [Collection("ServiceHost")] // the host stand-in serves at the one configured address
     public class ConfigAssistServiceHelperTests : IDisposable
     {
         private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;

@@ -31,6 +31,7 @@ using Xunit;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
+    [Collection("ServiceHost")] // serves at the configured address, as ConfigAssistServiceHelperTests do
     public class NetworkPageTests : IDisposable
     {
         private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;

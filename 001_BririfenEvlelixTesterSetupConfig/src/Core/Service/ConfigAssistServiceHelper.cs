@@ -21,9 +21,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service
     /// <summary>
     /// Client of the ConfigAssist service (the contract <see cref="INetworkImplementedContract"/>),
     /// reached over NetTcpBinding at the address "ConfigAssistServiceAddress" of the program's
-    /// configuration, the address that the service host serves at. A
-    /// service that cannot be reached raises a <see cref="ConfigAssistServiceException"/>; a
-    /// faulted result raises the exception its callers catch.
+    /// configuration, the address that the service host serves at. A service that cannot be reached
+    /// raises a <see cref="ConfigAssistServiceException"/>; a faulted result raises the exception
+    /// its callers catch.
     /// </summary>
     public class ConfigAssistServiceHelper : IConfigAssistServiceHelper
     {

@@ -9,9 +9,11 @@ using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension;
 using Bririfen.ExtendableServiceHost;
 using Xunit;
 
+// The tests share the platform stand-in's state, the user settings file and the service address.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
-    [Collection("ServiceHost")] // the host stand-in serves at the one configured address
     public class ConfigAssistServiceHelperTests : IDisposable
     {
         private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Exceptions;
@@ -11,12 +12,19 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
     public class UserSettingsServiceTests : IDisposable
     {
-        // The service reads the path once; the tests point it into the temp folder.
-        private static readonly string FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "UserSettings.xml");
+        private static readonly string FilePath;
 
-        static UserSettingsServiceTests() => Settings.Default[nameof(Settings.UserSettings_FilePath)] = FilePath;
+        // The service reads the path once, the first time it is used (by these tests or others):
+        // point it into the temp folder, then take the one it keeps.
+        static UserSettingsServiceTests()
+        {
+            Settings.Default[nameof(Settings.UserSettings_FilePath)] = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "UserSettings.xml");
+            FilePath = (string)typeof(UserSettingsService).GetField("UserSettingsFilePath", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        }
 
-        public void Dispose() => Directory.Delete(Path.GetDirectoryName(FilePath), true);
+        public UserSettingsServiceTests() => File.Delete(FilePath);
+
+        public void Dispose() => File.Delete(FilePath);
 
         private static UserSettingsService Service() => new UserSettingsService(ConfigAssistMode.OpenShellWithXdVci, new XmlValidator());
 

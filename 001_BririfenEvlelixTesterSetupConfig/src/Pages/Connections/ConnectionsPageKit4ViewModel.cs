@@ -243,7 +243,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Connections
                     this.Mappings.Add(new Mapping(
                         title: imageSettings.ElementAt(0).Value,
                         filePath: imageSettings.ElementAt(1).Value,
-                        imageFilePath: imageSettings.ElementAt(2).Value,
+                        relativeIconPath: imageSettings.ElementAt(2).Value,
                         isAlternationEven: this.GetIsAlternationEven()));
                 }
             }
@@ -268,6 +268,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Connections
                     // Add fallback button 'None'
                     new Mapping(FunctionNoneTitle, FunctionNone, string.Empty, this.GetIsAlternationEven()),
                 };
+                this.OnPropertyChanged(nameof(this.Mappings));
                 this.LoadMappingsFromFile(mappingFilePath, validationFilePath);
             }
             catch (Exception ex) when (

@@ -20,7 +20,6 @@ using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Wpf;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Wpf.Mvvm;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Connections.Exceptions;
-using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Exceptions;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.StateMachine;
 
 
@@ -162,7 +161,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Connections
             // follows init success. For example, a failed init in XdPad2WithXdVci mode sends
             // (true, false, Connections). The navigation view model applies it only while
             // Connections is the selected page, and turns both buttons on anyway on the last page.
-            _ = mediator.NotifyColleagues(MediatorMessage.SetSkipAndApplyButtonsEnabled,
+            mediator.NotifyColleagues(MediatorMessage.SetSkipAndApplyButtonsEnabled,
                 (ApplicationMode == ConfigAssistMode.XdPad2WithXdVci, initSuccessful, PageId.Connections));
 
             if (!isInitDone)

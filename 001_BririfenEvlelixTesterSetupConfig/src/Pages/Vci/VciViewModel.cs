@@ -84,6 +84,7 @@ public class VciViewModel : ViewModel<VciModel>, IDisposable
         this.CloseCommand = new RelayCommand<MessageBoxControl>(messageBox => this.StopPairingAndClose(messageBox));
         this.isOpenShell = ConfigAssistModeExtensions.IsOpenShell(this.ConfigAssistMode);
         this.isKit4 = this.ConfigAssistMode == ConfigAssistMode.XdPad2WithXdVci;
+        this.Model.IniFileReloaded += (sender, e) => this.OnPropertyChanged(nameof(this.Model));
     }
 
     public ConfigAssistMode ConfigAssistMode
@@ -221,7 +222,7 @@ public class VciViewModel : ViewModel<VciModel>, IDisposable
         {
             this.messageBoxService.ShowCustomMessageBox(Localization.VCI_Pairing_Overwrite_Description,
                 Localization.VCI_Pairing_Overwrite_Title, string.Empty, MessageBoxType.Warning, this.StartPairing,
-                showCancelButton: true);
+                isCancelButtonAvailable: true);
         }
         else
         {

@@ -2,8 +2,8 @@
  * Adapts the VCI view model to the setup page contract used by navigation. It owns the page view,
  * with the view model as its data context. It reports the page state and skip/apply button state
  * through the mediator whenever the state is read, the page is initialized or closed, or the model
- * reports a reloaded INI file. The state is Success when the model reports a successful pairing,
- * Incomplete when computed while on the page, and Unknown otherwise. The first Init only marks
+ * reports a reloaded INI file. The state is Complete when the model reports a successful pairing,
+ * Error when computed while on the page, and Init otherwise. The first Init only marks
  * initialization done; later Inits also show the airplane mode warning. Import and export call
  * InitOnce so the model is loaded before a configuration is read or written.
  */
@@ -61,7 +61,7 @@ public class VciWrapper : ISetupPage<ConfigVci>, IDisposable
 
     /// <summary>
     /// Reading recomputes and broadcasts the state with isOnVciPage false, so every read sends
-    /// navigation and button messages and yields only Success or Unknown.
+    /// navigation and button messages and yields only Complete or Init.
     /// </summary>
     public PageState PageState
     {
@@ -82,7 +82,7 @@ public class VciWrapper : ISetupPage<ConfigVci>, IDisposable
     private VciViewModel ViewModel { get; }
 
     /// <summary>
-    /// Leaving the page drops an unpaired state back to Unknown.
+    /// Leaving the page drops an unpaired state back to Init.
     /// </summary>
     public void Close()
     {
@@ -115,8 +115,8 @@ public class VciWrapper : ISetupPage<ConfigVci>, IDisposable
     }
 
     /// <summary>
-    /// The first call reports with isInitDone false (Success or Unknown); later calls report with
-    /// true, giving Incomplete while unpaired, and show the airplane mode warning.
+    /// The first call reports with isInitDone false (Complete or Init); later calls report with
+    /// true, giving Error while unpaired, and show the airplane mode warning.
     /// </summary>
     public void Init(Direction direction)
     {
@@ -200,9 +200,9 @@ public class VciWrapper : ISetupPage<ConfigVci>, IDisposable
 
     private void UpdateVciPageState(bool isOnVciPage)
     {
-        // E.g. unpaired and called from Init after the first time gives Incomplete; unpaired and
-        // called from the PageState getter gives Unknown.
-        this.pageState = this.ViewModel.Model.IsPairedSuccessfully ? PageState.Success : isOnVciPage ? PageState.Incomplete : PageState.Unknown;
+        // E.g. unpaired and called from Init after the first time gives Error; unpaired and
+        // called from the PageState getter gives Init.
+        this.pageState = this.ViewModel.Model.IsPairedSuccessfully ? PageState.Complete : isOnVciPage ? PageState.Error : PageState.Init;
         NavigationOptions navigationOptions = new(this.ApplicationMode)
         {
             PageId = PageId.Vci,

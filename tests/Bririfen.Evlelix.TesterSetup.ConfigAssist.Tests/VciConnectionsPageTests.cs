@@ -19,9 +19,7 @@ using Xunit;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
-    // Joins the collection of ConfigAssistServiceHelperTests, which serves the host stand-in at the same
-    // configured address, so the two never run at once.
-    [Collection("Test collection for Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests.ConfigAssistServiceHelperTests")]
+    [Collection("ServiceHost")] // serves at the configured address, as ConfigAssistServiceHelperTests do
     public class VciConnectionsPageTests : IDisposable
     {
         private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;

@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.ExtensionMethods;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Import;
+using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller;
 using Xunit;
 using P = Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.PageId;
 
@@ -10,6 +11,41 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
     public class StartupTests
     {
+        // The page creation manager's constructor takes the WPF-bound services; the page list reads
+        // only the mode and the page availability flags, so those are set on a bare instance.
+        private static P[] PageIds(ConfigAssistMode mode, bool network, bool startKey, bool onlineUpdate, bool vehicleNetwork, bool finalOverview)
+        {
+            var manager = (PageCreationManager)FormatterServices.GetUninitializedObject(typeof(PageCreationManager));
+            void Set(string name, object value) => typeof(PageCreationManager).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(manager, value);
+            Set("configAssistMode", mode);
+            Set("isNetworkPageAvailable", network);
+            Set("isStartKeyPageAvailable", startKey);
+            Set("isOnlineUpdatePageAvailable", onlineUpdate);
+            Set("isVehicleNetworkPageAvailable", vehicleNetwork);
+            Set("isFinalOverviewPageAvailable", finalOverview);
+            return manager.CreatePageIdsList().ToArray();
+        }
+
+        [Fact]
+        public void PageList_FollowsModeAndAvailableOptionalPages()
+        {
+            Assert.Equal(
+                new[] { P.Init, P.SupplyOverview, P.Connections, P.TesterInformation, P.Network, P.StartKey, P.Vci, P.OnlineUpdate, P.VehicleNetwork, P.TipsAndTricks, P.FinalOverview },
+                PageIds(ConfigAssistMode.XdPad2WithXdVci, false, false, true, true, false));
+            Assert.Equal(
+                new[] { P.Init, P.SupplyOverview, P.TesterInformation, P.StartKey, P.Vci, P.FinalOverview },
+                PageIds(ConfigAssistMode.OpenShellWithXdVci, true, true, false, false, true));
+            Assert.Equal(
+                new[] { P.Init, P.Network, P.VehicleNetwork },
+                PageIds(ConfigAssistMode.XdPadRecovery, false, false, false, true, true));
+            Assert.Equal(
+                new[] { P.Init, P.Network, P.OnlineUpdate },
+                PageIds(ConfigAssistMode.BasisSetupMSI, true, false, true, false, false));
+            Assert.Equal(
+                new[] { P.Init, P.SupplyOverview, P.TesterInformation, P.StartKey, P.OnlineUpdate, P.FinalOverview },
+                PageIds(ConfigAssistMode.OpenShellWithoutVci, false, false, true, false, false));
+        }
+
         [Fact]
         public void ModeRules_SeparateRecoveryAndOpenShellModes()
         {

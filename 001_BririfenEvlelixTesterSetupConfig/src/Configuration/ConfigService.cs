@@ -153,7 +153,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration
             catch (IOException e)
             {
                 this.HandleConfigExceptions(
-                    SysMonErrorCode.ImportFailed,
+                    SysMonErrorCode.ExportFailed,
                     Resources.Common_Error,
                     Resources.Config_Export_Error_Default_Text,
                     ErrorCode.UserSettings_Export_IO,
@@ -348,7 +348,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration
             if (driveInfo.AvailableFreeSpace < Settings.Default.ExportSettingsMinFreeSpace)
             {
                 this.HandleConfigExceptions(
-                    SysMonErrorCode.ImportFailed,
+                    SysMonErrorCode.ExportFailed,
                     Resources.Common_Error,
                     Resources.Config_Export_Error_FreeSpace_Text,
                     ErrorCode.FreeSpace);

@@ -231,7 +231,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Logging
                 MessageItemIpVersion, parameters.IpVersion.ToString(),
                 MessageItemIpSettings, parameters.IpSettingsIsSetAutomatically.GetIsAutomaticString(),
                 MessageItemDnsSettings, parameters.DnsSettingsIsSetAutomatically.GetIsAutomaticString(),
-                MessageItemWlanManualConfiguration, parameters.WlanIsManualConfiguration.GetIsAutomaticString(),
+                MessageItemWlanManualConfiguration, (!parameters.WlanIsManualConfiguration).GetIsAutomaticString(),
                 MessageItemWlanFrequencyBand, string.Empty); // Not supported (anymore)...
         }
 

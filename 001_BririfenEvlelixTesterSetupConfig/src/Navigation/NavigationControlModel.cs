@@ -144,11 +144,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Navigation
 
             if (icon?.Dispatcher.CheckAccess() == true)
             {
-                UpdatePageStatus(icon, pageId, pageState);
+                result = UpdatePageStatus(icon, pageId, pageState);
             }
             else
             {
-                icon?.Dispatcher.Invoke(() => UpdatePageStatus(icon, pageId, pageState));
+                result = icon?.Dispatcher.Invoke(() => UpdatePageStatus(icon, pageId, pageState)) == true;
             }
 
             return result;

@@ -506,7 +506,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.StateMachine
             }
             catch (Configuration.ConfigException ex)
             {
-                this.messageBoxService.ShowErrorMessage(ex.Title, ex.Message, string.Empty);
+                this.messageBoxService.ShowErrorMessage(ex.Message, ex.Title, string.Empty);
             }
         }
 

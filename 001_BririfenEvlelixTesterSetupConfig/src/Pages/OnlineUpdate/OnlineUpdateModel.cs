@@ -430,9 +430,9 @@ public class OnlineUpdateModel : INotifyPropertyChanged
         // same logic is in method ValidateRdsAddress
         // can't use method ValidateRdsAddress directly because of dependant on index or update data check
         if (this.XusMode != XusMode.XusFull
-            || !this.RdsServerAddressValidator.Validate(this.storedRdsIp, CultureInfo.CurrentCulture).IsValid)
+            || this.RdsServerAddressValidator.Validate(this.storedRdsIp, CultureInfo.CurrentCulture).IsValid)
         {
-            // Skipped when the mode is full and the stored address passes validation;
+            // Skipped when the mode is full and the stored address fails validation;
             // StartCheckingConnection also does nothing in Deactivated mode.
             this.StartCheckingConnection(this.hideNextPopup);
         }

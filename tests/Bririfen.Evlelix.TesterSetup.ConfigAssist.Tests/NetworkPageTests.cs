@@ -152,6 +152,12 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
             Assert.Equal(@"PCI\VEN_8086&DEV_24FD", manager.WlanHardwareId);
             Assert.Equal("{2}", manager.WlanConfigurationId);
             Assert.Equal(@"PCI\VEN_8086&DEV_15BE", manager.LanHardwareId);
+
+            // An adapter listed with its revision is found by its vendor and product ids.
+            var file = new AdaptersFile(@"<networkAdapters><wlan><adapter hardwareId=""USB\VID_0B95&amp;PID_1790&amp;REV_0100"" priority=""1"" /></wlan></networkAdapters>");
+            manager = new NetworkInterfaceManager(new XmlSerializationService(), new Registry(new Dictionary<string, string> { [@"USB\VID_0B95&PID_1790"] = "{4}" }), file, new XmlValidator(), new NoHardware());
+            Assert.Equal(@"USB\VID_0B95&PID_1790", manager.WlanHardwareId);
+            Assert.Equal("{4}", manager.WlanConfigurationId);
         }
 
         [Fact]
@@ -165,6 +171,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
             Assert.Equal(new object[] { "Office", WlanSecurity.WPA, WlanEncryption.TKIP, WlanKeyType.ASCII }, new object[] { read.DecodedSsid, read.Security, read.Encryption, read.KeyType });
             Assert.Equal("office-key", WlanProfileHelper.WlanKeyFromXmlString(profile));
             Assert.Throws<NetworkException>(() => WlanProfileHelper.WlanKeyTypeFromKey("short".Encrypt()));
+            Assert.Equal("0a41", WlanNetwork.HexadecimalSsid("\nA"));
         }
 
         [Fact]
@@ -225,6 +232,14 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
         {
             public IPAddress GetIpv4AddressForAdapterByNetCfgIntefaceId(Guid? guid) => null;
             public Guid? GetNetCfgIntefaceIdFromHardwareId(string hardwareId) => null;
+        }
+
+        private class AdaptersFile : SystemInterface.IO.IFile
+        {
+            private readonly string content;
+            public AdaptersFile(string content) => this.content = content;
+            public bool Exists(string path) => true;
+            public string ReadAllText(string path) => content;
         }
 
         private class Registry : INetworkRegistryHelper

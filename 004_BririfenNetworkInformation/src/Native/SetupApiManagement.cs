@@ -166,7 +166,7 @@ namespace Bririfen.NetworkInformation.Native
             if (isSuccess == false)
             {
                 SystemErrorCode errorCode = (SystemErrorCode)Marshal.GetLastWin32Error();
-                string sDataType = propertyRegDataType == RegistryValueType.DoubleWord ? "'REG_BINARY' " : string.Empty;
+                string sDataType = propertyRegDataType == RegistryValueType.Binary ? "'REG_BINARY' " : string.Empty;
                 Logger.Warn($"Error getting {sDataType}{code} ({(uint)code}) value: {errorCode} ({(uint)errorCode}). Returning {NotAvailableString}");
 
                 returnStr = NotAvailableString;
@@ -177,7 +177,7 @@ namespace Bririfen.NetworkInformation.Native
                 StringBuilder sbStringBuilder = new StringBuilder();
                 foreach (byte b in propertyBuffer)
                 {
-                    sbStringBuilder.Append(b.ToString("x"));
+                    sbStringBuilder.Append(b.ToString("x2"));
                 }
 
                 returnStr = sbStringBuilder.ToString();
@@ -366,7 +366,7 @@ namespace Bririfen.NetworkInformation.Native
             var deviceFilterGuid = new Guid(GUID_DEVINTERFACE_NETWORK);
             IntPtr hDeviceInfoSet = SetupApiMethods.SetupDiGetClassDevs(ref deviceFilterGuid, 0, IntPtr.Zero, Enums.DeviceGetterFilter.DeviceInterface);
 
-            if (hDeviceInfoSet == IntPtr.Zero)
+            if (hDeviceInfoSet == new IntPtr(-1))
             {
                 throw new SetupApiException("Failed to get device information set for the Network interfaces");
             }

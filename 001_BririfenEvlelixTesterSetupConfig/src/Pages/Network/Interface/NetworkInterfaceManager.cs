@@ -193,14 +193,14 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Interface
                 var findGuid = _networkRegistryHelper.GetNetworkConfigurationIdFromHardwareId(hardwareId);
                 if (findGuid != null)
                 {
-                    return findGuid;
+                    return hardwareId;
                 }
 
                 hardwareId = CreateVendorDeviceString(networkAdapter);
                 findGuid = _networkRegistryHelper.GetNetworkConfigurationIdFromHardwareId(hardwareId);
                 if (findGuid != null)
                 {
-                    return findGuid;
+                    return hardwareId;
                 }
             }
 

@@ -16,7 +16,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Types
     {
         #region Constants & Statics
 
-        private const string ToStringIdentifierHex = "x";
+        private const string ToStringIdentifierHex = "x2";
 
         private static readonly string InvalidConversionChar =
             System.Text.Encoding.UTF8.GetString(new byte[] { 239, 191, 189 });

@@ -107,7 +107,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.ViewModels
             var result = manualKeyValidator.ValidateKeyLength(manualKey, manualKeyType);
             if (result.IsValid)
             {
-                result = manualKeyValidator.Validate(manualKey, CultureInfo.CurrentCulture);
+                result = manualKeyValidator.Validate(manualKey.Decrypt(), CultureInfo.CurrentCulture);
             }
 
             IsValidManualKey = result.IsValid;

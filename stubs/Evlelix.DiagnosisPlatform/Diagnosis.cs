@@ -7,7 +7,7 @@ namespace Evlelix.DiagnosisPlatform
     public class Diagnosis
     {
         /// <summary>The application id of the diagnosis application on this stand-in.</summary>
-        private const int AppIdXentry = 1;
+        private const int AppIdXentry = 100;
 
         /// <summary>Answer of <see cref="CheckStartKeyValidityXD"/>: no licence, or it does not match.</summary>
         private const int NoLicenseOrNotMatch = 1;
@@ -33,7 +33,7 @@ namespace Evlelix.DiagnosisPlatform
 
         public void SaveStartKey(string startKey, int appId)
         {
-            // A start key is never stored.
+            throw new DiagnosisStartKeyException($"The start key is not valid for app id '{appId}' on this system.");
         }
     }
 

@@ -3,7 +3,7 @@
 // under the user's temp folder (WlanNative/<interface GUID>) that holds a networks list, a stand-in
 // adapter. Each interface keeps its profiles as XML files, one per profile name, in that folder,
 // so all programs of the user see the same profiles. The networks it finds are the lines of that
-// networks list (see WlanNetwork.Parse), or two defaults; its connection state is kept in memory.
+// networks list (see WlanNetwork.Parse), else none; its connection state is kept in memory.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -98,7 +98,7 @@ namespace WlanNative
             var networksPath = Path.Combine(ProfileFolder, NetworksFileName);
             State.Networks = File.Exists(networksPath)
                 ? File.ReadAllLines(networksPath).Where(line => !string.IsNullOrWhiteSpace(line)).Select(WlanNetwork.Parse).ToList()
-                : new List<WlanNetwork> { WlanNetwork.Parse("StandInNet;80;RSNA PSK;CCMP;stand-in-key"), WlanNetwork.Parse("StandInOpen;45;Open;None;") };
+                : new List<WlanNetwork>();
             Notify(NotificationScanComplete);
         }
 

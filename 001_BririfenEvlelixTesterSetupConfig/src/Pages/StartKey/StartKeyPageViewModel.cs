@@ -129,9 +129,12 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey
         public CheckConnectionState StateTestStartKey => Model.StateTestStartKey;
 
         /// <summary>
-        /// Gets the model's wait handle, which is reset while a start key check runs.
+        /// Gets the wait handle used in the StartKeyPage used for testing.
         /// </summary>
-        public System.Threading.ManualResetEvent WaitHandle => Model.WaitHandle;
+        /// <remarks>
+        /// Note: Used in tests only.
+        /// </remarks>
+        public System.Threading.ManualResetEvent WaitHandle { get; } = new(true);
 
         /// <summary>
         /// Initializes the necessary methods for page to work async.

@@ -563,7 +563,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.Models
 
         private string zBusProgressStateText = string.Empty;
 
-        public ManualResetEvent WaitHandle { get; } = new ManualResetEvent(true);
+        private ManualResetEvent WaitHandle { get; } = new ManualResetEvent(true);
 
         /// <summary>
         /// The delay lets the in-progress icon animate for the given milliseconds; a duration of 0

@@ -310,6 +310,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist
                 Window messageBoxWindowClosingApp = new ConfigAssistClosingWindow(this.messageBoxService);
                 this.Dispatcher.Invoke(messageBoxWindowClosingApp.Show);
                 await Task.Delay(Settings.Default.OpenShellWaitingTimeInMilliseconds);
+                this.Dispatcher.Invoke(messageBoxWindowClosingApp.Close);
 
                 return false;
             }
@@ -637,7 +638,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist
             });
         }
 
-        private void ShowStartupErrorWindow(SetupException ex)
+        internal void ShowStartupErrorWindow(SetupException ex)
         {
             Logger.Fatal("An exception occurred during the startup of the application.", ex);
 

@@ -2,12 +2,13 @@
  * Lets the user say at startup whether a VCI is used with this PC when the mode is
  * OpenShellWithUnknownVci. The choice runs the mode's batch file from the settings with elevated
  * rights through the setup service, as App does for a known mode, and then hands the chosen mode
- * to the startup callback.
+ * to the startup callback; when the service fails, the startup error window is shown instead.
  */
 using System;
 using System.Threading.Tasks;
 using System.Windows;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
+using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Exceptions;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Properties;
@@ -30,8 +31,16 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist
         {
             this.ButtonPanel.Visibility = Visibility.Collapsed;
             this.TextBlock.Text = Localization.Resources.MessageBox_OpenShell_Script_Waiting;
-            await Task.Run(() => this.configAssistServiceHelper.ExecuteFileWithPrivilegedRightsOnStartup(batchFilePath));
-            this.proceed(mode);
+            try
+            {
+                await Task.Run(() => this.configAssistServiceHelper.ExecuteFileWithPrivilegedRightsOnStartup(batchFilePath));
+                this.proceed(mode);
+            }
+            catch (SetupException ex)
+            {
+                ((App)Application.Current).ShowStartupErrorWindow(ex);
+            }
+
             this.Close();
         }
 

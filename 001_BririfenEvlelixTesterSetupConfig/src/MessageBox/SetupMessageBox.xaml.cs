@@ -1,11 +1,11 @@
 using System.Windows;
+using System.Windows.Controls;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
 {
     /// <summary>
-    /// The setup message box: title, text, optional content, comment, the "do not show again"
-    /// check box and the buttons of a <see cref="MessageBoxViewModel"/>. Every button but the
-    /// support button closes the box; a button's command runs its action.
+    /// The setup message box: shows a <see cref="MessageBoxViewModel"/> through the template of its
+    /// mode. Every button but the support button closes the box; a button's command runs its action.
     /// </summary>
     public partial class SetupMessageBox : MessageBoxControl
     {
@@ -16,7 +16,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
 
         private void OnButtonClick(object sender, RoutedEventArgs e)
         {
-            RequestClose();
+            if (e.OriginalSource is Button button && button.DataContext != (DataContext as MessageBoxViewModel)?.SupportButton)
+            {
+                RequestClose();
+            }
         }
     }
 }

@@ -109,5 +109,14 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Navigation
             get => (PageState)GetValue(PageStateProperty);
             set => SetValue(PageStateProperty, value);
         }
+
+        /// <summary>
+        /// Command is read when the icon is clicked, as it raises no change notification, and runs
+        /// with the icon itself as its parameter.
+        /// </summary>
+        private void OnClick(object sender, RoutedEventArgs e)
+        {
+            Command?.Execute(this);
+        }
     }
 }

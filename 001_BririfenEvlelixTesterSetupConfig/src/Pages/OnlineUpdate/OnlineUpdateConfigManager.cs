@@ -6,11 +6,12 @@
  */
 using System;
 using System.IO;
-using System.Xml.Serialization;
 
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Exceptions;
+using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.ExtensionMethods;
+using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service.Serialization;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Validation;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Localization;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate.Exceptions;
@@ -24,7 +25,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate
     {
         private static readonly ILog Logger = LogManager.GetLogger<OnlineUpdateConfigManager>();
 
-        private static readonly XmlSerializer Serializer = new XmlSerializer(typeof(OnlineUpdateSettings));
+        private static readonly ISerializationService SerializationService = new XmlSerializationService();
 
         private readonly IUserSettingsService userSettingsService;
 
@@ -45,16 +46,13 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate
             try
             {
                 var document = this.xmlValidator.Validate(filePath, Settings.Default.OnlineUpdateValidatingSchema);
-                using (var reader = document.CreateReader())
-                {
-                    settings = (OnlineUpdateSettings)Serializer.Deserialize(reader);
-                }
+                settings = SerializationService.Deserialize<OnlineUpdateSettings>(document.ToString());
             }
             catch (XmlValidationException e) when (e.ErrorType == XmlValidationError.SchemaCheckError || e.ErrorType == XmlValidationError.NotWellFormed)
             {
                 throw CreateException(Resources.OnlineUpdate_Error_OnlineUpdateFile_Invalid, ErrorCode.OnlineUpdate_ConfigFile_Invalid, e);
             }
-            catch (InvalidOperationException e)
+            catch (SerializationServiceException e)
             {
                 throw CreateException(Resources.OnlineUpdate_Error_OnlineUpdateFile_Invalid, ErrorCode.OnlineUpdate_ConfigFile_Invalid, e);
             }
@@ -74,10 +72,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate
 
             try
             {
-                using (var stream = File.Open(filePath, FileMode.Create, FileAccess.Write))
-                {
-                    Serializer.Serialize(stream, settings);
-                }
+                settings.SerializeXmlToFile(filePath);
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {

@@ -1,9 +1,9 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Xml.Serialization;
 using Common.Logging;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration;
+using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.ExtensionMethods;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.OperatingSystem;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service.StartKey.Resources;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service.XentryToolTip.Enumerations;
@@ -66,10 +66,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service.XentryToolTip
 
             try
             {
-                using (var writer = new StreamWriter(messageFilePath, false))
-                {
-                    new XmlSerializer(typeof(XentryToolTipMessage)).Serialize(writer, message);
-                }
+                message.SerializeXmlToFile(messageFilePath);
             }
             catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException || exception is InvalidOperationException)
             {

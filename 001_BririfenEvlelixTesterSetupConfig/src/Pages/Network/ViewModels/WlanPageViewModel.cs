@@ -331,6 +331,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.ViewModels
             }
         }
 
+        public string ValidationSelectedWlanNetworkKey => ValidationViewModel.ValidationSelectedWlanNetworkKey;
+
         public WlanPageValidationViewModel ValidationViewModel
         {
             get;

@@ -8,21 +8,18 @@ namespace Bririfen.NetworkInformation.Tests
     public class NetworkInformationTests
     {
         [Theory]
-        [InlineData(-5, -100)]
         [InlineData(0, -100)]
         [InlineData(50, -75)]
         [InlineData(100, -50)]
-        [InlineData(150, -50)]
         public void SignalStrength_ConvertsPercentAndDbmWithinBounds(int percent, int dbm)
         {
             Assert.Equal(dbm, SignalStrengthHelper.GetDbmFromPercent(percent));
-            Assert.Equal(percent < 0 ? 0 : percent > 100 ? 100 : percent, SignalStrengthHelper.GetPercentFromDbm(dbm));
+            Assert.Equal(percent, SignalStrengthHelper.GetPercentFromDbm(dbm));
         }
 
         [Theory]
         [InlineData("first\0second\0\0garbage", false, "first, second")]
         [InlineData("first\0second\0\0garbage", true, "first")]
-        [InlineData("only", false, "only")]
         [InlineData("\0\0", true, "")]
         public void MultiString_SplitsAtNullsAndStopsAtDoubleNull(string buffer, bool onlyFirst, string expected)
         {

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
@@ -25,9 +27,14 @@ using Xunit;
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
     /// <summary>The vehicle network page's jobs against the platform stand-in.</summary>
-    public class VehicleNetworkPageTests
+    public class VehicleNetworkPageTests : IDisposable
     {
         private static readonly CryptoService Crypto = new CryptoService();
+
+        // The platform stand-in keeps what the page saves: each test starts without it and removes it.
+        public VehicleNetworkPageTests() => PlatformState.Remove("VehicleNetworkSettings", "ProxyConfiguration");
+
+        public void Dispose() => PlatformState.Remove("VehicleNetworkSettings", "ProxyConfiguration");
 
         private static VehicleNetworkService NewService(string rdsAddress)
         {
@@ -42,45 +49,36 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
         [Fact]
         public void LanSection_IsSavedSanitized_AndReadBack()
         {
-            var lan = new LanPageModel(NewService("192.168.10.20"), new InterfaceSettingsFactory(), null);
+            var lan = new LanPageModel(NewService("127.0.10.20"), new InterfaceSettingsFactory(), null);
             lan.SetPropertiesToManual();
-            lan.Ip = "192.168.10.5";
+            lan.Ip = "127.0.10.5";
             lan.Subnet = "255.255.255.0";
             lan.Gateway = string.Empty;
-            lan.PreferredDns = "192.168.10.1";
+            lan.PreferredDns = "127.0.10.1";
             lan.Save();
 
             var readBack = new LanPageModel(ReadBackService(), new InterfaceSettingsFactory(), null);
             readBack.Init();
 
             Assert.True(readBack.IsManualIp && readBack.IsManualDns && !readBack.ConfigurationChanged);
-            Assert.Equal(("192.168.10.5", "255.255.255.0", (string)null, "192.168.10.1"),
+            Assert.Equal(("127.0.10.5", "255.255.255.0", (string)null, "127.0.10.1"),
                 (readBack.Ip, readBack.Subnet, readBack.Gateway, readBack.PreferredDns));
         }
 
         [Fact]
         public void AutomaticProxy_CopiesThePlatformProxy_AndItsPasswordIsReadBackDecrypted()
         {
-            var systemProxy = NetworkApiWrapper.Instance.GetProxyConfiguration();
-            ProxyPageModel readBack;
-            try
+            // Switched off, so that no HTTP goes through it; the copy takes it all the same.
+            NetworkApiWrapper.Instance.SetProxyConfiguration(new ProxyConfiguration
             {
-                // Switched off, so that the HTTP of other tests goes on without it; the copy takes it all the same.
-                NetworkApiWrapper.Instance.SetProxyConfiguration(new ProxyConfiguration
-                {
-                    Proxy = new Proxy { Address = "proxy.example", Port = 3128, UserName = "user", Password = "secret" }
-                });
-                var proxy = new ProxyPageModel(NewService("192.168.10.20"), new ProxySettingsFactory()) { IsProxyEnabled = true };
-                proxy.SetProxyAutomatically();
-                proxy.Save();
+                Proxy = new Proxy { Address = "proxy.example", Port = 3128, UserName = "user", Password = "secret" }
+            });
+            var proxy = new ProxyPageModel(NewService("127.0.10.20"), new ProxySettingsFactory()) { IsProxyEnabled = true };
+            proxy.SetProxyAutomatically();
+            proxy.Save();
 
-                readBack = new ProxyPageModel(ReadBackService(), new ProxySettingsFactory());
-                readBack.Init();
-            }
-            finally
-            {
-                NetworkApiWrapper.Instance.SetProxyConfiguration(systemProxy);
-            }
+            var readBack = new ProxyPageModel(ReadBackService(), new ProxySettingsFactory());
+            readBack.Init();
 
             Assert.True(readBack.IsProxyEnabled && readBack.IsAutomaticProxyEnabled);
             Assert.Equal(("proxy.example", "3128", "user", "secret"),
@@ -90,11 +88,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
         [Fact]
         public void SubnetRules_WarnOnlyWhenAdapterAndRdsAreInDifferentClassCNets()
         {
-            var service = NewService("192.168.10.20");
-            service.SaveLanInterfaceSection(new InterfaceSettings { FullyQualifiedHostName = "192.168.10.5", SubnetMask = "255.255.0.0" });
+            var service = NewService("127.0.10.20");
+            service.SaveLanInterfaceSection(new InterfaceSettings { FullyQualifiedHostName = "127.0.10.5", SubnetMask = "255.255.0.0" });
             Assert.True(new SubnetRulesValidator(service).CheckCustomSubnetRules());
 
-            service.SaveLanRdsSection("192.168.11.20");
+            service.SaveLanRdsSection("127.0.11.20");
             Assert.False(new SubnetRulesValidator(service).CheckCustomSubnetRules());
         }
 
@@ -162,6 +160,18 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
             public void SetProxyConfiguration(SettingsProxy proxySettings) => throw new NotSupportedException();
             public ConfigVci VciSettingsLoad(string path) => throw new NotSupportedException();
             public void VciSettingsSave(string path, ConfigVci settings) => throw new NotSupportedException();
+        }
+    }
+
+    /// <summary>The state the platform stand-in keeps in files under the temp folder.</summary>
+    internal static class PlatformState
+    {
+        public static void Remove(params string[] names)
+        {
+            foreach (var path in names.Select(name => Path.Combine(Path.GetTempPath(), "Evlelix.DiagnosisPlatform", name + ".xml")).Where(File.Exists))
+            {
+                File.Delete(path);
+            }
         }
     }
 }

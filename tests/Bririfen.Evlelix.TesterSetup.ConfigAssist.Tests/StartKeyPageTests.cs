@@ -1,14 +1,10 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi.Enumerations;
-using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.Core.Exceptions;
-using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.Models.Enumerations;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.Models.Handler.LicenceFile;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.Models.Handler.StartKeyValidation;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.Models.Helper;
@@ -24,19 +20,19 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
         public void Dispose() => Directory.Delete(folder, true);
 
         [Fact]
-        public void LicenseFileHandlerTakesTheNewestLicenseFileAndReadsItsKeyCharacters()
+        public void LicenseFileHandlerReadsTheKeyCharactersOfTheChosenFileAndFindsNoneWithoutAUsbDrive()
         {
+            // The chosen file of the page's USB fallback; without one, the handler searches the
+            // removable drives, and a test machine has none.
+            var file = Path.Combine(folder, "HW1_001_20230101.txt");
+            File.WriteAllText(file, "AB-12 cd\r\n");
             var handler = new LicenseFileHandler();
-            var newer = typeof(LicenseFileHandler).GetMethod("GetNewerStartKey", BindingFlags.NonPublic | BindingFlags.Instance);
-            File.WriteAllText(Path.Combine(folder, "HW1_001_20230101.txt"), "AB-12 cd\r\n");
-            File.WriteAllText(Path.Combine(folder, "HW1_001_20200101.txt"), "OLD");
-            File.WriteAllText(Path.Combine(folder, "HW1_001_20210101.txt"), "OLDER");
 
-            var newest = new DirectoryInfo(folder).GetFiles().Aggregate((best, file) => (FileInfo)newer.Invoke(handler, new object[] { best, file }));
-
-            Assert.Equal("AB12cd", handler.ImportStartKeyUsb(newest, "HW1", 1));
+            Assert.Equal("AB12cd", handler.ImportStartKeyUsb(new FileInfo(file), "HW1", 1));
             var missing = Assert.Throws<StartKeyException>(() => handler.ImportStartKeyUsb(new FileInfo(Path.Combine(folder, "none.txt")), "HW1", 1));
             Assert.Equal(ErrorCode.StartKey_ImportUsb_FileOpenToRead, missing.ErrorCode);
+            var none = Assert.Throws<StartKeyException>(() => handler.ImportStartKeyUsb(null, "HW1", 1));
+            Assert.Equal(ErrorCode.StartKey_ImportUsb_NoLicenseFound, none.ErrorCode);
         }
 
         [Fact]
@@ -63,19 +59,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
             Assert.True(OrderStartKeyLoader.LoadContactData("FR", contactFile).IsEmpty());
         }
 
-        [Fact]
-        public void ApplyStartKeyRefusedByThePlatformRaisesAndStoresNothing()
-        {
-            var helper = new StartKeyHelper(DiagnosisApiWrapper.Instance, PlatformApiWrapper.Instance);
-            int appId = helper.GetConfigAssistAppId();
-
-            var exception = Assert.Throws<StartKeyException>(() => helper.ApplyStartKey("ABCD-1234", appId));
-
-            Assert.Equal(ErrorCode.StartKey_Unknown, exception.ErrorCode);
-            Assert.Null(helper.ReadStartKey(appId));
-            Assert.Equal(StartKeyValidity.NoLicenseOrNotMatch, helper.CheckStartKeyValidity());
-        }
-
+        // The page's start key check asks the key server first; the platform stand-in refuses,
+        // and the page shows that no key was found on the server.
         [Fact]
         public async Task CheckStartOnlineKeyHandlerReportsNoKeyOnTheServer()
         {

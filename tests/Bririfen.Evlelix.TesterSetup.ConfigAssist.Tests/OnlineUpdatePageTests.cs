@@ -29,8 +29,12 @@ using Xunit;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
-    public class OnlineUpdatePageTests
+    public class OnlineUpdatePageTests : IDisposable
     {
+        private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+
+        public void Dispose() => Directory.Delete(folder, true);
+
         [Fact]
         public void ConnectionTestReadsTheOverallResultOfTheRetusState()
         {
@@ -101,11 +105,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
             return new XusService(new HttpClientService(httpClient), downloadApiService);
         }
 
-        private static OnlineUpdateConfigManager CreateConfigManager(out IUserSettingsService userSettingsService)
+        private OnlineUpdateConfigManager CreateConfigManager(out IUserSettingsService userSettingsService)
         {
-            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            Settings.Default["UserSettings_FilePath"] = Path.Combine(folder, "UserSettings.xml");
             Settings.Default["OnlineUpdateConfigPath"] = Path.Combine(folder, "OnlineUpdate.xml");
             Settings.Default["OnlineUpdateValidatingSchema"] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "OnlineUpdate.xsd");
 

@@ -11,8 +11,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
     public class StartupTests
     {
-        // The page creation manager's constructor takes the WPF-bound services; the page list reads
-        // only the mode and the page availability flags, so those are set on a bare instance.
+        // The page creation manager's only constructor refuses a missing message box service, and
+        // none can exist under Mono (the interface names PresentationFramework types: no class of
+        // it loads, and a remoting proxy of it crashes the runtime). The page list reads only the
+        // mode and the page availability flags, so those are set on a bare instance.
         private static P[] PageIds(ConfigAssistMode mode, bool network, bool startKey, bool onlineUpdate, bool vehicleNetwork, bool finalOverview)
         {
             var manager = (PageCreationManager)FormatterServices.GetUninitializedObject(typeof(PageCreationManager));

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using System.Reflection;
+using System.Runtime.CompilerServices;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Exceptions;
@@ -8,23 +8,37 @@ using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Validation;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Properties;
 using Xunit;
 
+namespace System.Runtime.CompilerServices
+{
+    // Not in .NET Framework 4.8; the compiler needs only its name.
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
+    internal static class UserSettingsFile
+    {
+        // The service reads the configured path once, the first time any test uses it: the path is
+        // pointed into the temp folder before any test runs.
+        [ModuleInitializer]
+        internal static void PointIntoTheTempFolder() =>
+            Settings.Default[nameof(Settings.UserSettings_FilePath)] = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "UserSettings.xml");
+    }
+
     public class UserSettingsServiceTests : IDisposable
     {
-        private static readonly string FilePath;
+        private static readonly string FilePath = Settings.Default.UserSettings_FilePath;
 
-        // The service reads the path once, the first time it is used (by these tests or others):
-        // point it into the temp folder, then take the one it keeps.
-        static UserSettingsServiceTests()
+        public void Dispose()
         {
-            Settings.Default[nameof(Settings.UserSettings_FilePath)] = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "UserSettings.xml");
-            FilePath = (string)typeof(UserSettingsService).GetField("UserSettingsFilePath", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            if (Directory.Exists(Path.GetDirectoryName(FilePath)))
+            {
+                Directory.Delete(Path.GetDirectoryName(FilePath), true);
+            }
         }
-
-        public UserSettingsServiceTests() => File.Delete(FilePath);
-
-        public void Dispose() => File.Delete(FilePath);
 
         private static UserSettingsService Service() => new UserSettingsService(ConfigAssistMode.OpenShellWithXdVci, new XmlValidator());
 
@@ -35,12 +49,12 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
             Assert.False(service.CurrentData.IsConfigCompleted);
 
             service.CurrentData.IsConfigCompleted = true;
-            service.SetStoredRdsIp("10.0.0.1");
+            service.SetStoredRdsIp("127.0.0.2");
             service.Save();
 
             var loaded = Service().CurrentData;
             Assert.True(loaded.IsConfigCompleted);
-            Assert.Equal("10.0.0.1", loaded.StoredRdsIp);
+            Assert.Equal("127.0.0.2", loaded.StoredRdsIp);
         }
 
         [Fact]

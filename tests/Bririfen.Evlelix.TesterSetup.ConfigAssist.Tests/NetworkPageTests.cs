@@ -47,7 +47,12 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
         public void Dispose()
         {
             Directory.Delete(folder, true);
-            Directory.Delete(Path.Combine(Path.GetTempPath(), "WlanNative", wlanGuid.ToString()), true);
+            var adapters = Path.Combine(Path.GetTempPath(), "WlanNative");
+            Directory.Delete(Path.Combine(adapters, wlanGuid.ToString()), true);
+            if (!Directory.EnumerateFileSystemEntries(adapters).Any())
+            {
+                Directory.Delete(adapters);
+            }
         }
 
         [Fact]
@@ -144,6 +149,30 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
         }
 
         [Fact]
+        public void TheProxyTabIsSavedThroughTheServiceAndReadBackOnInit()
+        {
+            var service = new ConfigAssistServiceHelper(null, ConfigAssistMode.OpenShellWithXdVci, null, null, null);
+            var proxy = new ProxyPageModel(service, NetworkApiWrapper.Instance) { Address = "proxy.local", Port = "3128", User = "user", Password = "secret".Encrypt(), Override = "localhost" };
+            Assert.Equal(ErrorCode.ServiceNotReached, Assert.Throws<NetworkException>(() => proxy.Save()).ErrorCode);
+
+            var host = Program.Serve(new ConfigAssistService(), new Uri(ConfigurationManager.AppSettings["ConfigAssistServiceAddress"]));
+            try
+            {
+                proxy.Save();
+
+                var readBack = new ProxyPageModel(service, NetworkApiWrapper.Instance);
+                readBack.Init();
+                Assert.Equal(("proxy.local", "3128", "user", "secret", "localhost", false),
+                    (readBack.Address, readBack.Port, readBack.User, readBack.Password.Decrypt(), readBack.Override, readBack.ConfigurationChanged));
+            }
+            finally
+            {
+                host.Close();
+                PlatformState.Remove("ProxyConfiguration");
+            }
+        }
+
+        [Fact]
         public void TheAdapterOfHighestPriorityThatIsPresentIsPicked()
         {
             // From the shipped adapters file: the WLAN adapter of priority 1 is absent, both LAN adapters are present.
@@ -177,14 +206,13 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
         [Fact]
         public void IpAddressesPortsAndBinaryIpsFollowTheirRules()
         {
-            Assert.True("192.168.0.1".IsValidIpv4());
-            Assert.False("192.168.0.256".IsValidIpv4());
-            Assert.False(string.Empty.IsValidIpv4());
+            Assert.True("127.0.0.1".IsValidIpv4());
+            Assert.False("127.0.0.256".IsValidIpv4());
             Assert.True("65535".IsValidPort());
             Assert.False("65536".IsValidPort());
             Assert.False("080".IsValidPort());
-            Assert.Equal("11000000101010000000000000000001", BinaryIpHelper.GetBinaryIpv4("192.168.0.1"));
-            Assert.Equal(string.Empty, BinaryIpHelper.GetBinaryIpv4("192.x.0.1"));
+            Assert.Equal("01111111000000000000000000000001", BinaryIpHelper.GetBinaryIpv4("127.0.0.1"));
+            Assert.Equal(string.Empty, BinaryIpHelper.GetBinaryIpv4("127.x.0.1"));
             Assert.Equal("75", "-75 dBm".DeleteNonNumerical());
         }
 

@@ -8,8 +8,9 @@ using Xunit;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
 {
-    // The final overview's view models reach Application.Current in their constructors (WPF), so
-    // only the tips and tricks links are tested here.
+    // The supply overview's, tester information's and final overview's view models hold WPF types
+    // (Visibility, GridLength, ContentControl), so their classes do not load under Mono: only the
+    // tips and tricks links are tested here.
     public class OverviewPagesTests
     {
         private static TipsAndTricksPageViewModel LoadLinks(string culture, string path)

@@ -7,6 +7,7 @@ using System.ServiceModel;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents.Helpers;
 using Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents.Types;
 using Bririfen.ExtendableServiceHost;
+using Evlelix.DiagnosisPlatform;
 using MadMilkman.Ini;
 using Xunit;
 
@@ -66,6 +67,26 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension.Tests
             Assert.Equal("1", file.Sections["General"].Keys["Mode"].Value);
             Assert.Equal("a.exe", file.Sections["FunctionKey"].Keys["F1"].Value);
             Assert.Equal("NONE", file.Sections["FunctionKey"].Keys["F2"].Value);
+        }
+
+        [Fact]
+        public void TheProxyIsKeptByThePlatform()
+        {
+            // The platform stand-in keeps the proxy in its state under the temp folder.
+            var kept = Path.Combine(Path.GetTempPath(), "Evlelix.DiagnosisPlatform", "ProxyConfiguration.xml");
+            try
+            {
+                var settings = new SettingsProxy { Address = "proxy.local", Port = "3128", User = "user", Password = "secret", Override = "localhost", UseAutoConfig = true };
+                Assert.False(service.SetProxyConfiguration(settings).HasFaulted);
+
+                var proxy = new Network().GetProxyConfiguration();
+                Assert.Equal(new object[] { "proxy.local", 3128, "user", "secret", "localhost", true, false },
+                    new object[] { proxy.Proxy.Address, proxy.Proxy.Port, proxy.Proxy.UserName, proxy.Proxy.Password, proxy.BypassList, proxy.AutoConfigEnabled, proxy.ProxyEnabled });
+            }
+            finally
+            {
+                File.Delete(kept);
+            }
         }
 
         [Fact]

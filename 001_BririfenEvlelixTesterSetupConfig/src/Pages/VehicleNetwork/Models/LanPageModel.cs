@@ -4,8 +4,6 @@
  * back there, and Export and Import map them to the vehicle network part of the configuration.
  * Any notified change sets ConfigurationChanged until the next Init or Save.
  */
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using Common.Logging;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration.Types;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
@@ -17,7 +15,7 @@ using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Exceptions;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Models
 {
-    public class LanPageModel : INotifyPropertyChanged, IVehicleNetworkMvvm<ConfigVehicleNetworkLan>
+    public class LanPageModel : VehicleNetworkTabModel, IVehicleNetworkMvvm<ConfigVehicleNetworkLan>
     {
         private static readonly ILog Logger = LogManager.GetLogger<LanPageModel>();
 
@@ -29,7 +27,6 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Models
         private bool _isAutomaticDns;
         private bool _isAutomaticIp;
         private bool _isConfiguredSuccessfully;
-        private bool _isVehicleNetworkPageEnabled;
         private string _preferredDns;
         private string _subnet;
 
@@ -41,10 +38,6 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Models
             _interfaceSettingsFactory = interfaceSettingsFactory;
             _vehicleNetworkTestingService = vehicleNetworkTestingService;
         }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public bool ConfigurationChanged { get; private set; }
 
         public string Gateway
         {
@@ -106,12 +99,6 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Models
         }
 
         public bool IsRecentConnectionCheck { get; set; }
-
-        public bool IsVehicleNetworkPageEnabled
-        {
-            get => _isVehicleNetworkPageEnabled;
-            private set => SetField(ref _isVehicleNetworkPageEnabled, value);
-        }
 
         public string PreferredDns
         {
@@ -202,28 +189,6 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Models
         {
             IsAutomaticIp = false;
             IsAutomaticDns = false;
-        }
-
-        protected virtual void OnPropertyChanged(string propertyName)
-        {
-            if (propertyName != nameof(IsVehicleNetworkPageEnabled))
-            {
-                ConfigurationChanged = true;
-            }
-
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        private bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (Equals(field, value))
-            {
-                return false;
-            }
-
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
         }
     }
 }

@@ -5,9 +5,7 @@
  * the proxy itself, so Init reads "automatic" back as "the kept proxy equals the network proxy".
  * Any notified change sets ConfigurationChanged until the next Init or Save.
  */
-using System.ComponentModel;
 using System.Globalization;
-using System.Runtime.CompilerServices;
 using System.Security;
 using Common.Logging;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration.Types;
@@ -20,7 +18,7 @@ using Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Exceptions;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Models
 {
-    public class ProxyPageModel : INotifyPropertyChanged, IVehicleNetworkMvvm<ConfigVehicleNetworkProxy>
+    public class ProxyPageModel : VehicleNetworkTabModel, IVehicleNetworkMvvm<ConfigVehicleNetworkProxy>
     {
         private static readonly ILog Logger = LogManager.GetLogger<ProxyPageModel>();
 
@@ -29,7 +27,6 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Models
         private string _address;
         private bool _isAutomaticProxyEnabled;
         private bool _isProxyEnabled;
-        private bool _isVehicleNetworkPageEnabled;
         private SecureString _password;
         private string _port;
         private string _user;
@@ -40,15 +37,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Models
             _proxySettingsFactory = proxySettingsFactory;
         }
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
         public string Address
         {
             get => _address;
             set => SetField(ref _address, value);
         }
-
-        public bool ConfigurationChanged { get; private set; }
 
         public bool IsAutomaticProxyEnabled
         {
@@ -83,12 +76,6 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Models
                     OnPropertyChanged(nameof(IsManualProxyEnabled));
                 }
             }
-        }
-
-        public bool IsVehicleNetworkPageEnabled
-        {
-            get => _isVehicleNetworkPageEnabled;
-            private set => SetField(ref _isVehicleNetworkPageEnabled, value);
         }
 
         public SecureString Password
@@ -185,28 +172,6 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.Models
         public void SetProxyManually()
         {
             IsAutomaticProxyEnabled = false;
-        }
-
-        protected virtual void OnPropertyChanged(string propertyName)
-        {
-            if (propertyName != nameof(IsVehicleNetworkPageEnabled))
-            {
-                ConfigurationChanged = true;
-            }
-
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        private bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (Equals(field, value))
-            {
-                return false;
-            }
-
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
         }
     }
 }

@@ -577,7 +577,17 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist
             this.Dispatcher.Invoke(() => this.ShowSplashscreenDuringStartup(), DispatcherPriority.Render);
             this.Dispatcher.Invoke(async () =>
             {
-                await this.CreateInstancesAndWindow();
+                try
+                {
+                    await this.CreateInstancesAndWindow();
+                }
+                catch (Exception ex)
+                {
+                    Logger.Fatal("An exception occurred during the startup of the application.", ex);
+                    this.LogSysMonError(SysMonErrorCode.CriticalError);
+                    System.Windows.MessageBox.Show(ex.Message, Localization.Resources.Main_Title, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                    this.Shutdown();
+                }
             }, DispatcherPriority.ApplicationIdle);
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration.Types;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Core;
@@ -59,6 +60,14 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
             var broken = Assert.Throws<ConfigException>(() => Service(ConfigAssistMode.OpenShellWithXdVci).ImportConfigurationXml(path));
             Assert.Equal(ErrorCode.Import, broken.ErrorCode);
             Assert.Contains(nameof(XmlValidationError.NotWellFormed), broken.CommentText);
+
+            // A password that is no encrypted value is refused, not imported as an empty one.
+            Service(ConfigAssistMode.OpenShellWithXdVci).ExportConfigurationXml(path, new Config
+            {
+                Network = new ConfigNetwork { Proxy = new ConfigNetworkProxy { Password = "proxy secret" }, Wifi = new ConfigNetworkWifi { Password = "wifi secret" } }
+            });
+            File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), "<Password>[^<]*</Password>", "<Password>secret</Password>"));
+            Assert.Throws<ConfigException>(() => Service(ConfigAssistMode.OpenShellWithXdVci).ImportConfigurationXml(path));
         }
     }
 }

@@ -34,6 +34,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration
          {
             Logger.Error($"CryptService decrypt failed. Cause: '{ex.Message}'");
             Logger.Debug($"StackTrace:{System.Environment.NewLine}{ex.StackTrace}");
+            throw;
          }
 
          return decrypted;

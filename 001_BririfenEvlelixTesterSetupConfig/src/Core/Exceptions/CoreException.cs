@@ -15,7 +15,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Exceptions
 		}
 
 		public CoreException(SetupException setupException)
-			: base(setupException.Message, setupException.Message, setupException.CommentText, setupException.ErrorCode, setupException)
+			: base(setupException.Title, setupException.Message, setupException.CommentText, setupException.ErrorCode, setupException)
 		{
 		}
 	}

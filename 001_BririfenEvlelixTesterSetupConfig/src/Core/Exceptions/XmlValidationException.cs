@@ -25,9 +25,16 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Exceptions
         protected XmlValidationException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
             : base(info, context)
         {
+            ErrorType = (XmlValidationError)info.GetValue(nameof(ErrorType), typeof(XmlValidationError));
         }
 
         public XmlValidationError ErrorType { get; }
+
+        public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue(nameof(ErrorType), ErrorType);
+        }
 
         /// <summary>
         /// Puts the kind in brackets ahead of the base text, so a base message "Missing node"

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
@@ -42,7 +43,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core
         /// <summary>
         /// Checks for internet connection.
         /// A web request to the configured server, the DP API online state and a timeout run in parallel;
-        /// the result of the first one to finish is returned.
+        /// the first successful check returns <c>true</c>, otherwise <c>false</c> is returned.
         /// </summary>
         /// <returns><c>true</c> if this instance has connection; otherwise, <c>false</c>.</returns>
         public async Task<bool> CheckForInternetConnectionAsync()
@@ -99,8 +100,20 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core
                 return false;
             }, cancellationTokenSource.Token);
 
-            // Wait until one of the 3 tasks is done
-            var finishedTask = await Task.WhenAny(evlelixUrlRequestTask, evlelixPactresProxyRequestTask, timeoutTask);
+            // Wait until one check succeeds, all checks fail or the timeout is done
+            var pendingTasks = new List<Task<bool>> { evlelixUrlRequestTask, evlelixPactresProxyRequestTask, timeoutTask };
+            var finishedTask = await Task.WhenAny(pendingTasks);
+            while (!finishedTask.Result && finishedTask != timeoutTask)
+            {
+                pendingTasks.Remove(finishedTask);
+                if (pendingTasks.Count == 1)
+                {
+                    break;
+                }
+
+                finishedTask = await Task.WhenAny(pendingTasks);
+            }
+
             cancellationTokenSource.Cancel();
 
             Logger.Info($"Checked internet connection. Result: {finishedTask.Result}");

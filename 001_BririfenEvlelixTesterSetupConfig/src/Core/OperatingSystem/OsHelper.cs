@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
@@ -18,6 +19,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.OperatingSystem
         #region attributes
 
         private static readonly ILog Logger = LogManager.GetLogger<OsHelper>();
+
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         #endregion
 
@@ -47,7 +52,16 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.OperatingSystem
                     using (var graph = System.Drawing.Graphics.FromImage(area))
                     {
                         graph.CopyFromScreen(left, top, 0, 0, new System.Drawing.Size(width, height), System.Drawing.CopyPixelOperation.SourceCopy);
-                        var bitmapSource = Imaging.CreateBitmapSourceFromHBitmap(area.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        var hBitmap = area.GetHbitmap();
+                        BitmapSource bitmapSource;
+                        try
+                        {
+                            bitmapSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        }
+                        finally
+                        {
+                            DeleteObject(hBitmap);
+                        }
 
                         using (var stream = new FileStream(screenshotFile, FileMode.Create))
                         {
@@ -110,7 +124,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.OperatingSystem
             try
             {
                 startInfo.WorkingDirectory = path.GetDirectoryName(fileName);
-                Process.Start(startInfo);
+                using (Process.Start(startInfo))
+                {
+                }
             }
             catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is IOException ||
                                       e is ObjectDisposedException || e is Win32Exception)

@@ -1,5 +1,5 @@
 using System;
-using System.Windows;
+using System.Runtime.InteropServices;
 using Common.Logging;
 using Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration;
 using SystemInterface.IO;
@@ -24,6 +24,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.OperatingSystem.Support
         private readonly IOsHelper osHelper;
         private readonly string screenshotFilePrefix = "Screenshot_";
         private readonly string screenshotFileTyp = ".png";
+        private const int SmCxScreen = 0;
+        private const int SmCyScreen = 1;
+
+        [DllImport("user32.dll")]
+        private static extern int GetSystemMetrics(int nIndex);
 
         #endregion
 
@@ -93,7 +98,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.OperatingSystem.Support
                 return;
             }
 
-            osHelper.CreateScreenshotFileFromSelection(filename, 0, 0, (int)SystemParameters.PrimaryScreenWidth, (int)SystemParameters.PrimaryScreenHeight);
+            osHelper.CreateScreenshotFileFromSelection(filename, 0, 0, GetSystemMetrics(SmCxScreen), GetSystemMetrics(SmCyScreen));
         }
 
         /// <summary>

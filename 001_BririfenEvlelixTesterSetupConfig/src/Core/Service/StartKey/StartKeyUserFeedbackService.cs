@@ -64,6 +64,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service.StartKey
             {
                 Logger.Error("User message can not be dispayed");
             }
+            catch (System.Runtime.InteropServices.COMException)
+            {
+                Logger.Error($"{identifier} can not be copied to the clipboard");
+            }
         }
 
         #endregion Methods

@@ -97,7 +97,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service.VehicleNetworkS
 
                 var request = _httpWebRequestFactory.Create(testUri, IpAddress);
                 logger.Trace($"Create done.");
-                var response = (HttpWebResponse)await request.GetResponseAsync();
+                using (var response = (HttpWebResponse)await request.GetResponseAsync())
                 switch (response.StatusCode)
                 {
                     case HttpStatusCode.OK:

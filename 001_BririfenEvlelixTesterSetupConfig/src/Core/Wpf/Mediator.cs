@@ -96,7 +96,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Wpf
                 }
                 else
                 {
-                    list.ForEach(delegate (Delegate action) { action.DynamicInvoke(Array.Empty<object>()); });
+                    list.ForEach(delegate (Delegate action) { action.DynamicInvoke(new object[] { null }); });
                 }
             }
         }
@@ -234,9 +234,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Wpf
                 {
                     return false;
                 }
-            }
 
-            parameterType = list[0].ParameterType;
+                parameterType = list[0].ParameterType;
+            }
 
             return true;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using Common.Logging;
 
 namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Wpf
 {
@@ -10,6 +11,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Wpf
     internal class MediatorAction
     {
         #region members
+        private static readonly ILog Logger = LogManager.GetLogger<MediatorAction>();
+
         /// <summary>
         /// Type of the delegate
         /// </summary>
@@ -76,8 +79,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Wpf
             {
                 return Delegate.CreateDelegate(delegateType, target, method);
             }
-            catch
+            catch (Exception ex)
             {
+                Logger.Error($"Cannot bind '{method}' to '{delegateType}'.", ex);
             }
 
             return null;

@@ -53,11 +53,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi
         /// <param name="force">if set to <c>true</c> [force].</param>
         /// <returns></returns>
         /// <exception cref="DownloadApiException">Error while GetXusState from the DPAPI.DownloadAPI.</exception>
-        public Task<IXusStateInformation> GetXusState(bool force)
+        public async Task<IXusStateInformation> GetXusState(bool force)
         {
             try
             {
-                return downloadInstance.GetXusState(force);
+                return await downloadInstance.GetXusState(force);
             }
             catch (DownloadCoreException ex)
             {

@@ -38,7 +38,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi.Objects
 
         #region Methods
 
-        public List<CustomAddress> GetAlternateAddresses() => Addresses.Where(a => a.IsAlternative).ToList();
+        public List<CustomAddress> GetAlternateAddresses() => Addresses?.Where(a => a.IsAlternative).ToList() ?? new List<CustomAddress>();
 
         public int GetNextFreeCustomAddressId()
         {

@@ -295,8 +295,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist
             // The minimalistic mode gets the configured start even when setup is not finished.
             if (this.userSettingsService.CurrentData.IsConfigCompleted || this.applicationMode.IsMinimalistic())
             {
-                // Adds without clearing NavigationGrid; UpdatePagesNavigation is the path that
-                // clears it.
+                // Adds without clearing NavigationGrid; UpdatePagesNavigation and the Config case
+                // of UpdateNavigation clear it.
                 this.NavigationGrid.Children.Add(this.GetTemplateInstance(TemplateConfigAvailableStart));
                 this.WelcomeTextBlock.Visibility = Visibility.Collapsed;
             }
@@ -312,6 +312,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist
             switch (type)
             {
                 case NavigationType.Config:
+                    this.NavigationGrid.Children.Clear();
                     this.UpdateConfigurationNavigation();
                     break;
 

@@ -67,7 +67,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
             File.WriteAllText(Path.Combine(this.folder, "FunctionButtonsMapping.xml"), "<root><Application><Title>Tool</Title></Application></root>");
 
             var exception = Assert.Throws<ConnectionsException>(() => this.NewViewModel(null).Init());
-            Assert.Equal(ErrorCode.Connections_MappingXsd_NotFound, exception.ErrorCode);
+            Assert.Equal(ErrorCode.Connections_MappingXml_Invalid, exception.ErrorCode);
         }
 
         private ConnectionsPageKit4ViewModel NewViewModel(IConfigAssistServiceHelper helper) => new ConnectionsPageKit4ViewModel(

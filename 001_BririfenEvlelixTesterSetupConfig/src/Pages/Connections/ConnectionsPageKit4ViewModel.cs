@@ -280,6 +280,12 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Connections
             {
                 Logger.Error($@"Failed loading Connections Mapping.xml file {mappingFilePath}. Cause: '{ex.Message}'");
                 Logger.Debug($@"StackTrace:{System.Environment.NewLine}{ex.StackTrace}");
+                throw new ConnectionsException(
+                    Resources.Common_Error,
+                    Resources.Connections_Error_ConfigFile,
+                    string.Empty,
+                    Core.ErrorCode.Connections_MappingXml_Invalid,
+                    ex);
             }
         }
 
@@ -372,7 +378,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Connections
                     Resources.Common_Error,
                     Resources.Connections_Error_ConfigFile,
                     string.Empty,
-                    Core.ErrorCode.Connections_MappingXsd_NotFound,
+                    Core.ErrorCode.Connections_MappingXml_Invalid,
                     ex);
             }
         }

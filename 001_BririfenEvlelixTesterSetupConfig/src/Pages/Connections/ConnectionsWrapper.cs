@@ -189,12 +189,17 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Connections
         {
             try
             {
-                // A ConnectionsException is shown to the user and not rethrown, so the caller gets
-                // no signal from this method about whether saving worked.
+                // A ConnectionsException is rethrown to the caller when throwError is set;
+                // otherwise it is shown to the user.
                 ViewModel.Save();
             }
             catch (ConnectionsException exception)
             {
+                if (throwError)
+                {
+                    throw;
+                }
+
                 messageBoxService.ShowErrorMessage(exception.Message, exception.Title, exception.CommentText);
             }
         }

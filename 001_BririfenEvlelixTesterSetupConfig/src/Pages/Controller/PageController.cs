@@ -146,8 +146,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
       {
         throw;
       }
-      catch
+      catch (Exception ex)
       {
+        PageController.Logger.Error((object) "An error occurred during import of the configuration file.", ex);
         return new ImportResults();
       }
     }

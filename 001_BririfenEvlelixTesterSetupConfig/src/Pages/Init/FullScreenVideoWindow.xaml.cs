@@ -47,8 +47,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Init
             this.SetVisibility(Visibility.Collapsed, true);
 
             this.timer = new System.Windows.Threading.DispatcherTimer();
-            this.timer.Interval = TimeSpan.FromSeconds(this.videoControlsFadeOutDelayInSeconds);
+            this.timer.Interval = TimeSpan.FromSeconds(Math.Max(0, this.videoControlsFadeOutDelayInSeconds));
             this.timer.Tick += this.OnTimerTick;
+            this.Closed += (s, e) => this.timer.Stop();
 
             this.StartTimer();
 

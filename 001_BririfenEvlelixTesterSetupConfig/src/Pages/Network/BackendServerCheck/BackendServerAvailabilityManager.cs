@@ -167,7 +167,16 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.BackendServerC
                         url.ServerStatus = BackendServerStatus.Checking;
                         mediator.NotifyColleagues(MediatorMessage.BackendServerCheckRefreshed);
 
-                        var result = CheckServerAvailability(url.ActualUrl, url.Port);
+                        BackendServerStatus result;
+                        try
+                        {
+                            result = CheckServerAvailability(url.ActualUrl, url.Port);
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Info($"Error testing backendServer availability of '{url.ActualUrl}'. Cause: '{ex.Message}'");
+                            result = BackendServerStatus.NotAvailable;
+                        }
 
                         if (timestampOfThisCheck.CompareTo(timestampOfRecentCheck) != 0)
                             return;

@@ -52,6 +52,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Interface
 
             var subKeyNameArray = networkAdapterConfigurationsKey.GetSubKeyNames();
             RegistryKey networkConfigurationKey = GetNetworkConfigurationKey(subKeyNameArray, hardwareId, networkAdapterConfigurationsKey);
+            networkAdapterConfigurationsKey.Dispose();
 
             if (networkConfigurationKey == null)
             {
@@ -59,7 +60,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Interface
                 return ip;
             }
 
-            ip = GetIpSettings(networkConfigurationKey);
+            using (networkConfigurationKey)
+            {
+                ip = GetIpSettings(networkConfigurationKey);
+            }
             return ip;
         }
 
@@ -97,6 +101,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Interface
                 string[] networkConfigurationKeyValueNames;
                 try
                 {
+                    networkConfigurationKey?.Dispose();
                     networkConfigurationKey = networkAdaptersKey.OpenSubKey(subKeyName, false);
                     networkConfigurationKeyValueNames = networkConfigurationKey.GetValueNames();
                 }
@@ -121,10 +126,16 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Interface
                 if (networkConfigurationKey.GetValue(hardwareIdValueName) is string value)
                     if (value.StartsWith(hardwareId))
                     {
-                        return networkConfigurationKey.GetValue(configIdValueName) as string;
+                        using (networkConfigurationKey)
+                        using (networkAdaptersKey)
+                        {
+                            return networkConfigurationKey.GetValue(configIdValueName) as string;
+                        }
                     }
             }
 
+            networkConfigurationKey?.Dispose();
+            networkAdaptersKey.Dispose();
             return null; // no network card with matching hardware id found
         }
 

@@ -640,7 +640,15 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
       // enabling the device.
       Task.Run(() =>
       {
-        this.ActivateAdapterIfNeeded();
+        try
+        {
+          this.ActivateAdapterIfNeeded();
+        }
+        catch (Exception e)
+        {
+          Logger.Error($"Error activating the Wlan adapter. Cause: '{e.Message}'");
+          Logger.Debug($"StackTrace:{Environment.NewLine}{e.StackTrace}");
+        }
       });
     }
 

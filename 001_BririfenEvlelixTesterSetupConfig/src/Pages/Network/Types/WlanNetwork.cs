@@ -288,7 +288,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Types
         /// </returns>
         public override int GetHashCode()
         {
-            int hash = this.WlanSsid.GetHashCode() * 17;
+            // The SSID is not part of the hash, since equality may match either the encoded or the decoded SSID.
+            int hash = 17;
             hash += (this.Security.GetHashCode() * 19);
             hash += (this.Encryption.GetHashCode() * 23);
             return hash;

@@ -59,7 +59,12 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Validators
             ValidationResult result = ValidationResult.ValidResult;
             string binaryGateway = BinaryIpHelper.GetBinaryIpv4(ipSettings.Gateway);
             int lastSignificantBitOfSubnetmask = binarySubnetmask.IndexOf(BinaryZeroChar);
-            string binaryNetworkId = binaryIp.Substring(0, lastSignificantBitOfSubnetmask);
+            if (lastSignificantBitOfSubnetmask < 0)
+            {
+                lastSignificantBitOfSubnetmask = Ipv4MaxSubnetPrefixLength;
+            }
+
+            string binaryNetworkId = binaryIp.Substring(0, System.Math.Min(lastSignificantBitOfSubnetmask, binaryIp.Length));
             var networkAddress = new System.Text.StringBuilder(binaryNetworkId);
             var broadcastAddress = new System.Text.StringBuilder(binaryNetworkId);
             for (int indexBits = 0; indexBits < (Ipv4MaxSubnetPrefixLength - lastSignificantBitOfSubnetmask); indexBits++)

@@ -17,7 +17,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Validators
         private const int SsidLengthMax = 32;
         private const int SsidLengthMin = 1;
         private const string ValidAsciiKey = "^([0-9a-zA-Z !\"#$%&'()*+\\,\\-\\.\\/:;<=>?@\\[\\\\\\]^_`{|}~]{8,63})?$";
-        private const string ValidHexKey = "^([0-9a-fA-F-]{64})?$";
+        private const string ValidHexKey = "^([0-9a-fA-F]{64})?$";
         private const string ValidHostnamePattern = @"^(([a-zA-Z0-9]|[a-zA-Z0-9][a-zA-Z0-9\-]*[a-zA-Z0-9])\.)*([A-Za-z0-9]|[A-Za-z0-9][A-Za-z0-9\-]*[A-Za-z0-9])$";
         private const string ValidIpv4Pattern = @"^(((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?))?$";
         private const string ValidPortPattern = @"^(([1-9][0-9]{0,4})|0)?$";

@@ -415,7 +415,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
                             Logger.Info(
                                 "ConnectToNextQueuedNetwork - GetWlanList: Connect failed, try next queued network.");
                             ConnectToNextQueuedNetwork();
-                            wlanList.Add(ConnectionAttemptNetwork);
+                            if (ConnectionAttemptNetwork != null)
+                            {
+                                wlanList.Add(ConnectionAttemptNetwork);
+                            }
                         }
                         else
                         {
@@ -817,10 +820,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
                 isGettingWlanList = true;
             }
 
-            var updatedWlanList = GetUpdatedWlanList();
-
             try
             {
+                var updatedWlanList = GetUpdatedWlanList();
+
                 // Invoke blocks until the list has been applied on the UI thread; without an
                 // Application the list is built but never applied.
                 Application.Current?.Dispatcher?.Invoke(
@@ -828,7 +831,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
             }
             finally
             {
-                // Reset in finally so a failure while applying does not block later refreshes.
+                // Reset in finally so a failure while building or applying does not block later
+                // refreshes.
                 isGettingWlanList = false;
             }
         }

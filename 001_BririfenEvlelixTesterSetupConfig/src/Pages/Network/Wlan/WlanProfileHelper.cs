@@ -296,8 +296,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
                 reader.ReadToFollowing(XmlStringName);
                 if (reader.NodeType != XmlNodeType.None)
                 {
-                    wlanNetwork.DecodedSsid = reader.ReadElementContentAsString();
-                    wlanNetwork.WlanSsid = WlanNetwork.EncodeWlanSsid(wlanNetwork.DecodedSsid);
+                    wlanNetwork.WlanSsid = reader.ReadElementContentAsString();
+                    wlanNetwork.DecodedSsid = WlanNetwork.DecodeWlanSsid(wlanNetwork.WlanSsid);
                 }
 
                 reader.ReadToFollowing(XmlStringAuthEncryption);

@@ -65,7 +65,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
 
         private bool CheckIsWlanServiceRunning()
         {
-            var wlanService = new ServiceController(WlanServiceName);
+            using var wlanService = new ServiceController(WlanServiceName);
             var isWlanServiceRunning = wlanService.Status switch
             {
                 ServiceControllerStatus.Running or ServiceControllerStatus.StartPending => true,

@@ -70,6 +70,9 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
                 Assert.StartsWith("application/json", request.ContentType);
                 Assert.Equal("{\"mode\":1,\"rdsip\":\"rds-server\"}", request.Body);
             }
+
+            // The manager is gone now: the failed post is logged, not thrown at the page.
+            CreateXusService().SetXusConnectorMode(XusMode.XusFull, "rds-server");
         }
 
         [Fact]

@@ -125,7 +125,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate.XentryUpd
                 var webResponseService = Task.Run(() =>
                 {
                     return this.httpClientService.GetPostWebResponesFrom(requestUri.Uri.ToString(), bodyRequestObject);
-                }).Result;
+                }).GetAwaiter().GetResult();
 
                 if (webResponseService.StatusCode != HttpStatusCode.OK)
                 {

@@ -317,6 +317,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.StartKey.ViewModels
             this.OnPropertyChanged(nameof(this.OrderStartKeyPhoneVisibility));
             this.OnPropertyChanged(nameof(this.OrderStartKeyUrlVisibility));
             this.OnPropertyChanged(nameof(this.IsOrderStartKeyContactEmpty));
+            this.OnPropertyChanged(nameof(this.IsOrderStartKeyEmailAvailable));
+            this.OnPropertyChanged(nameof(this.IsOrderStartKeyFaxAvailable));
+            this.OnPropertyChanged(nameof(this.IsOrderStartKeyPhoneAvailable));
+            this.OnPropertyChanged(nameof(this.IsOrderStartKeyUrlAvailable));
         }
     }
 }

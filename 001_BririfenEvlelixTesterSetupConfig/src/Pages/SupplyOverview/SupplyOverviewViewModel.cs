@@ -49,6 +49,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.SupplyOverview
                 ConfigAssistMode.XdPadWithXdVci => GetSupplyItemsArrayXdPad(),
                 ConfigAssistMode.XdPad2WithXdVci => GetSupplyItemsArrayXdPad2(),
                 ConfigAssistMode.OpenShellWithXdVci => GetSupplyItemsArrayOpenShellXdVci(),
+                ConfigAssistMode.OpenShellWithoutRelease => GetSupplyItemsArrayOpenShellXdVci(),
                 _ => SupplyItemsArrayOpenShellPassThrough()
             };
 

@@ -85,9 +85,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.TesterInformation.Help
                         HandleParagraph(ref currentParagraph);
                         currentParagraph.Inlines.Add(new Run(line));
                     }
-                    else if (!isCurrentlyInsideAList)
+                    else
                     {
-                        CloseListIfNeeded(ref flowDocument, ref currentList, false);
+                        CloseListIfNeeded(ref flowDocument, ref currentList, isCurrentlyInsideAList);
+                        isCurrentlyInsideAList = false;
                         HandleParagraph(ref currentParagraph);
                         currentParagraph.Inlines.Add(new Run(line));
                     }

@@ -300,6 +300,7 @@ public class VciViewModel : ViewModel<VciModel>, IDisposable
             return;
         }
 
+        var cancellationToken = this.cancellationTokenSource.Token;
         MessageBoxControl connectingMessageBox = null;
         this.MessageBoxText = Localization.VCI_Connecting;
         this.MessageBoxCloseButtonVisibility = Visibility.Visible;
@@ -313,6 +314,11 @@ public class VciViewModel : ViewModel<VciModel>, IDisposable
             .Delay(TimeSpan.FromSeconds(UsbWlanDongleRestartTimeInSeconds))
             .ConfigureAwait(false);
         Application.Current.Dispatcher.Invoke(new Action(() => connectingMessageBox?.RequestClose()));
+
+        if (cancellationToken.IsCancellationRequested)
+        {
+            return;
+        }
 
         this.StartPairing();
     }

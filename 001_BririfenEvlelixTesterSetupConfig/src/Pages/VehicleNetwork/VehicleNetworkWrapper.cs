@@ -124,6 +124,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork
             }
             catch (VehicleNetworkException ex)
             {
+                if (throwError)
+                {
+                    throw;
+                }
+
                 messageBoxService.ShowErrorMessage(ex.Message, ex.Title, ex.CommentText);
             }
         }

@@ -402,9 +402,14 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.StateMachine
             {
                 this.messageBoxService.ShowWaitMessage();
 
-                await task;
-
-                this.messageBoxService.CloseWaitMessage();
+                try
+                {
+                    await task;
+                }
+                finally
+                {
+                    this.messageBoxService.CloseWaitMessage();
+                }
             }
         }
 

@@ -39,8 +39,12 @@ namespace Bririfen.NetworkInformation.Helpers
 				NetworkInterface tempInterface;
 				var registryViewToUse =
 					Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
-				var keyTcpipLinkage = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryViewToUse);
-				var tcpipLinkageValueBind = OpenRegistryKey(keyTcpipLinkage, TcpipLinkagePath, false).GetRegistryValue(BindValueName) as string[];
+				string[] tcpipLinkageValueBind;
+				using (var keyTcpipLinkage = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryViewToUse))
+				using (var keyLinkage = OpenRegistryKey(keyTcpipLinkage, TcpipLinkagePath, false))
+				{
+					tcpipLinkageValueBind = keyLinkage.GetRegistryValue(BindValueName) as string[];
+				}
 
 				for (var i = networkInterfaceList.Count - 1; i >= 0; i--)
 				{
@@ -67,10 +71,13 @@ namespace Bririfen.NetworkInformation.Helpers
 			var isAirplaneModeOn = false;
 			try
 			{
-				var airplaneModeStateKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(AirplaneModeStatePath, false);
-				var soValue = airplaneModeStateKey?.GetValue(ValueNameStandard);
+				object soValue;
+				using (var airplaneModeStateKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(AirplaneModeStatePath, false))
+				{
+					soValue = airplaneModeStateKey?.GetValue(ValueNameStandard);
+				}
 
-				if (airplaneModeStateKey != null && soValue != null)
+				if (soValue != null)
 				{
 					isAirplaneModeOn = Convert.ToBoolean(soValue);
 				}
@@ -96,41 +103,53 @@ namespace Bririfen.NetworkInformation.Helpers
 			try
 			{
 				var registryViewToUse = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
-				var keyNetworkAdapters = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryViewToUse);
-				var keyControlClasses = OpenRegistryKey(keyNetworkAdapters, ControlClassesPath, false);
+				using (var keyNetworkAdapters = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryViewToUse))
+				using (var keyControlClasses = OpenRegistryKey(keyNetworkAdapters, ControlClassesPath, false))
 				foreach (var tempInterface in networkInterfaceList)
 				{
-					var tempKey = OpenRegistryKey(keyControlClasses, tempInterface.DriverKey, false);
-					var valueNames = tempKey.GetValueNames();
-					var interfaceType = 0U;
-					try
+					using (var tempKey = OpenRegistryKey(keyControlClasses, tempInterface.DriverKey, false))
 					{
-						interfaceType = Convert.ToUInt32(tempKey.GetRegistryValue(valueNames, InterfaceTypeValueName));
-					}
-					catch (Exception exception) when (exception is FormatException || exception is InvalidCastException || exception is OverflowException)
-					{
-						Logger.Warn(m => m("Unable to read the network interface's type '{0}\\{1}'.", tempKey, InterfaceTypeValueName), exception);
-					}
-
-					tempInterface.IsWifi = interfaceType == InterfaceTypeIeee80211;
-
-					tempInterface.NetConfigInstanceId = tempKey.GetRegistryValue(valueNames, NetConfigInstanceIdValueName) as string;
-
-					if (string.Equals(tempInterface.Description, "N/A", StringComparison.Ordinal))
-					{
-						if (valueNames.ContainsValue(AdapterModelValueName))
+						if (tempKey == null)
 						{
-							tempInterface.Description = tempKey.GetRegistryValue(valueNames, AdapterModelValueName) as string;
+							continue;
 						}
-						else if (valueNames.ContainsValue(DriverDescriptionValueName))
+
+						var valueNames = tempKey.GetValueNames();
+						var interfaceType = 0U;
+						try
 						{
-							tempInterface.Description = tempKey.GetRegistryValue(valueNames, DriverDescriptionValueName) as string;
+							interfaceType = Convert.ToUInt32(tempKey.GetRegistryValue(valueNames, InterfaceTypeValueName));
+						}
+						catch (Exception exception) when (exception is FormatException || exception is InvalidCastException || exception is OverflowException)
+						{
+							Logger.Warn(m => m("Unable to read the network interface's type '{0}\\{1}'.", tempKey, InterfaceTypeValueName), exception);
+						}
+
+						tempInterface.IsWifi = interfaceType == InterfaceTypeIeee80211;
+
+						tempInterface.NetConfigInstanceId = tempKey.GetRegistryValue(valueNames, NetConfigInstanceIdValueName) as string;
+
+						if (string.Equals(tempInterface.Description, "N/A", StringComparison.Ordinal))
+						{
+							if (valueNames.ContainsValue(AdapterModelValueName))
+							{
+								tempInterface.Description = tempKey.GetRegistryValue(valueNames, AdapterModelValueName) as string;
+							}
+							else if (valueNames.ContainsValue(DriverDescriptionValueName))
+							{
+								tempInterface.Description = tempKey.GetRegistryValue(valueNames, DriverDescriptionValueName) as string;
+							}
 						}
 					}
 
 					var keyPath = InterfaceConnectionPath + @"\" + tempInterface.NetConfigInstanceId + @"\" + ConnectionKeyName + @"\";
-					var tempKeyConnection = OpenRegistryKey(keyNetworkAdapters, keyPath, false);
-					tempInterface.Name = tempKeyConnection.GetRegistryValue(NameValueName) as string;
+					using (var tempKeyConnection = OpenRegistryKey(keyNetworkAdapters, keyPath, false))
+					{
+						if (tempKeyConnection != null)
+						{
+							tempInterface.Name = tempKeyConnection.GetRegistryValue(NameValueName) as string;
+						}
+					}
 				}
 			}
 			catch (Exception exception) when (exception is ObjectDisposedException
@@ -147,10 +166,15 @@ namespace Bririfen.NetworkInformation.Helpers
 			try
 			{
 				var registryViewToUse = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
-				var keyLogicalDisks = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryViewToUse);
-				var keyCurrentVersion = OpenRegistryKey(keyLogicalDisks, OsVersionPath, false);
-				var valueNamesCurrentVersion = keyCurrentVersion.GetValueNames();
-				GetCurrentOsVersionInformation(keyCurrentVersion, valueNamesCurrentVersion, out var intCurrentMajorVersion, out var intCurrentMinorVersion);
+				int intCurrentMajorVersion;
+				int intCurrentMinorVersion;
+				using (var keyLogicalDisks = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryViewToUse))
+				using (var keyCurrentVersion = OpenRegistryKey(keyLogicalDisks, OsVersionPath, false))
+				{
+					var valueNamesCurrentVersion = keyCurrentVersion.GetValueNames();
+					GetCurrentOsVersionInformation(keyCurrentVersion, valueNamesCurrentVersion, out intCurrentMajorVersion, out intCurrentMinorVersion);
+				}
+
 				if (intCurrentMajorVersion < MinimumAirplaneModeMajorVersion || (intCurrentMajorVersion == MinimumAirplaneModeMajorVersion && intCurrentMinorVersion < MinimumAirplaneModeMinorVersion))
 				{
 					throw new Exceptions.NotSupportedException(string.Format("Airplane is not supported on Windows NT {0}.{1}", intCurrentMajorVersion, intCurrentMinorVersion));
@@ -236,22 +260,32 @@ namespace Bririfen.NetworkInformation.Helpers
 			{
 				if (tempKey.GetSubKeyNames().Contains(keyPart, StringComparer.OrdinalIgnoreCase))
 				{
-					tempKey = tempKey.OpenSubKey(keyPart, writable);
+					tempKey = ReplaceKey(key, tempKey, tempKey.OpenSubKey(keyPart, writable));
 				}
 				else if (writable)
 				{
 					Logger.Warn(m => m("Unable to open subkey '{0}' in '{1}', will try to create it.", keyPart, tempKey.Name));
-					tempKey.CreateSubKey(keyPart);
-					tempKey = tempKey.OpenSubKey(keyPart, writable);
+					tempKey.CreateSubKey(keyPart)?.Dispose();
+					tempKey = ReplaceKey(key, tempKey, tempKey.OpenSubKey(keyPart, writable));
 				}
 				else
 				{
 					Logger.Error(m => m("Unable to open subkey '{0}' in '{1}'.", keyPart, tempKey.Name));
-					return null;
+					return ReplaceKey(key, tempKey, null);
 				}
 			}
 
 			return tempKey;
+		}
+
+		private static RegistryKey ReplaceKey(RegistryKey originalKey, RegistryKey currentKey, RegistryKey nextKey)
+		{
+			if (currentKey != originalKey)
+			{
+				currentKey.Dispose();
+			}
+
+			return nextKey;
 		}
 	}
 }

@@ -17,8 +17,15 @@ namespace Bririfen.NetworkInformation.Native
             var clientVersion = ClientVersion.WindowsVista;
             IntPtr clientHandlePtr = WlanOpenHandle(ref clientVersion);
 
-            int returnValue = WlanQueryIntergerFromInterface(clientHandlePtr, netConfigInstanceId, WlanInterfaceOpCodes.Rssi);
-            WlanCloseHandle(clientHandlePtr);
+            int returnValue;
+            try
+            {
+                returnValue = WlanQueryIntergerFromInterface(clientHandlePtr, netConfigInstanceId, WlanInterfaceOpCodes.Rssi);
+            }
+            finally
+            {
+                WlanCloseHandle(clientHandlePtr);
+            }
 
             var signalStrengthPercentValue = SignalStrengthHelper.GetPercentFromDbm(returnValue);
             return signalStrengthPercentValue;

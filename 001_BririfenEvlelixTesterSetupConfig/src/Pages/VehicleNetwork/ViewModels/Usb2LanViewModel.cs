@@ -72,8 +72,15 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.VehicleNetwork.ViewMod
 
         private void CopyTextToClipboard(string text)
         {
-            Clipboard.SetText(text);
-            Logger.Debug(text + " has been copied to the clipboard.");
+            try
+            {
+                Clipboard.SetText(text);
+                Logger.Debug(text + " has been copied to the clipboard.");
+            }
+            catch (System.Runtime.InteropServices.COMException)
+            {
+                Logger.Error(text + " can not be copied to the clipboard.");
+            }
         }
 
         private void TriggerPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

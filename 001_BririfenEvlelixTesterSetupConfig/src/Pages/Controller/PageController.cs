@@ -54,7 +54,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
       this.userSettingsService = userSettingsService ?? throw new ArgumentNullException(nameof (userSettingsService));
       LinkedPageIdList = new LinkedList<PageId>();
       LinkedPageIdList.AddFirst(PageController.StartPageId);
-      pages = new ListDictionary() { { (object) PageController.StartPageId, (object) this.pageCreationManager.CreatePage(PageController.StartPageId) } };
+      pages = new ListDictionary() { { PageController.StartPageId, this.pageCreationManager.CreatePage(PageController.StartPageId) } };
       Current = GetPage(PageController.StartPageId);
     }
 
@@ -76,8 +76,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
       {
         if (linkedPageId != PageController.StartPageId)
         {
-          await App.LogStartupAndDelay(string.Format("pageCreationManager.CreatePage({0})", (object) linkedPageId));
-          this.pages.Add((object) linkedPageId, (object) this.pageCreationManager.CreatePage(linkedPageId));
+          await App.LogStartupAndDelay(string.Format("pageCreationManager.CreatePage({0})", linkedPageId));
+          this.pages.Add(linkedPageId, this.pageCreationManager.CreatePage(linkedPageId));
         }
       }
     }
@@ -117,7 +117,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
 
     public bool GetIsLastPage(PageId pageId) => pageId == this.LinkedPageIdList.Last.Value;
 
-    public ISetupPage GetPage(PageId pageId) => this.pages[(object) pageId] is ISetupPage setupPage ? setupPage : (ISetupPage) null;
+    public ISetupPage GetPage(PageId pageId) => this.pages[pageId] is ISetupPage setupPage ? setupPage : null;
 
     public ImportResults ImportConfig(string filePath)
     {
@@ -126,7 +126,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
         Configuration.Types.Config data = this.configService.ImportConfigurationXml(filePath);
         if (data == null)
         {
-          PageController.Logger.Error((object) "Could not retrieve information from import file.");
+          PageController.Logger.Error("Could not retrieve information from import file.");
           return new ImportResults();
         }
         ImportResults importResults = new ImportResults()
@@ -148,7 +148,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
       }
       catch (Exception ex)
       {
-        PageController.Logger.Error((object) "An error occurred during import of the configuration file.", ex);
+        PageController.Logger.Error("An error occurred during import of the configuration file.", ex);
         return new ImportResults();
       }
     }
@@ -169,7 +169,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
       if (page != null)
       {
         this.Current = page;
-        PageController.Logger.InfoFormat(string.Format("Current ID: {0}", (object) page.Id), Array.Empty<object>());
+        PageController.Logger.InfoFormat(string.Format("Current ID: {0}", page.Id));
       }
       return page;
     }
@@ -177,13 +177,13 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
     public ISetupPage Next()
     {
       LinkedListNode<PageId> linkedListNode = this.LinkedPageIdList.Find(this.Current.Id);
-      return linkedListNode?.Next != null ? this.GetPage(linkedListNode.Next.Value) : (ISetupPage) null;
+      return linkedListNode?.Next != null ? this.GetPage(linkedListNode.Next.Value) : null;
     }
 
     public ISetupPage Previous()
     {
       LinkedListNode<PageId> linkedListNode = this.LinkedPageIdList.Find(this.Current.Id);
-      return linkedListNode?.Previous != null ? this.GetPage(linkedListNode.Previous.Value) : (ISetupPage) null;
+      return linkedListNode?.Previous != null ? this.GetPage(linkedListNode.Previous.Value) : null;
     }
 
     public void SaveConfig(PageId pageId)
@@ -193,26 +193,26 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
         switch (pageId)
         {
           case PageId.Connections:
-            PageController.Logger.Debug((object) string.Format("Try to save page {0}", (object) pageId));
+            PageController.Logger.Debug(string.Format("Try to save page {0}", pageId));
             this.configService.SaveXdPad2ButtonData(this.ExportConfig<ConfigXdPad2Button>(this.GetPage(pageId)));
             break;
           case PageId.Network:
-            PageController.Logger.Debug((object) string.Format("Try to save page {0}", (object) pageId));
+            PageController.Logger.Debug(string.Format("Try to save page {0}", pageId));
             this.configService.SaveNetworkData(this.ExportConfig<Configuration.Types.ConfigNetwork>(this.GetPage(pageId)));
             break;
           case PageId.StartKey:
-            PageController.Logger.Debug((object) string.Format("Try to save page {0}", (object) pageId));
+            PageController.Logger.Debug(string.Format("Try to save page {0}", pageId));
             this.configService.SaveStartKeyData(this.ExportConfig<Configuration.Types.ConfigStartKey>(this.GetPage(pageId)));
             break;
           case PageId.Vci:
-            PageController.Logger.Debug((object) string.Format("Try to save page {0}", (object) pageId));
+            PageController.Logger.Debug(string.Format("Try to save page {0}", pageId));
             this.configService.SaveVciData(this.ExportConfig<Configuration.Types.ConfigVci>(this.GetPage(pageId)));
             break;
           case PageId.OnlineUpdate:
-            PageController.Logger.Debug((object) string.Format("Try to save page {0}", (object) pageId));
+            PageController.Logger.Debug(string.Format("Try to save page {0}", pageId));
             break;
           case PageId.VehicleNetwork:
-            PageController.Logger.Debug((object) string.Format("Try to save page {0}", (object) pageId));
+            PageController.Logger.Debug(string.Format("Try to save page {0}", pageId));
             this.configService.SaveVehicleNetworkData(this.ExportConfig<Configuration.Types.ConfigVehicleNetwork>(this.GetPage(pageId)));
             break;
           case PageId.Init:
@@ -223,13 +223,13 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
           case PageId.Exit:
             break;
           default:
-            PageController.Logger.Warn((object) string.Format("Could not save configuration for unknown page {0}", (object) pageId));
+            PageController.Logger.Warn(string.Format("Could not save configuration for unknown page {0}", pageId));
             break;
         }
       }
       catch (SetupException ex)
       {
-        PageController.Logger.Error((object) string.Format("An error occurred during Save operation on {0} page.", (object) pageId), (Exception) ex);
+        PageController.Logger.Error(string.Format("An error occurred during Save operation on {0} page.", pageId), ex);
         System.Windows.Application.Current.Dispatcher.Invoke((Action) (() => this.messageBoxService.ShowErrorMessage(ex.Message, ex.Title, ex.CommentText)));
       }
     }
@@ -238,7 +238,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
     {
       Dictionary<PageId, ISetupPage> overviewPages = this.GetOverviewPages();
       Configuration.Types.Config currentData = this.configService.CurrentData;
-      Pages.FinalOverview.FinalOverviewWrapper finalOverviewPage = this.pages[(object) PageId.FinalOverview] as Pages.FinalOverview.FinalOverviewWrapper;
+      Pages.FinalOverview.FinalOverviewWrapper finalOverviewPage = this.pages[PageId.FinalOverview] as Pages.FinalOverview.FinalOverviewWrapper;
       this.ImportConfig<Configuration.Types.Config>((ISetupPage) finalOverviewPage, currentData);
       finalOverviewPage?.UpdatePageInformation(overviewPages);
     }
@@ -420,7 +420,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Controller
     {
       if (page == null)
       {
-        PageController.Logger.Warn((object) ("Target page for configuration '" + data.GetType().Name + "' data doesn't exist."));
+        PageController.Logger.Warn("Target page for configuration '" + data.GetType().Name + "' data doesn't exist.");
       }
       else
       {

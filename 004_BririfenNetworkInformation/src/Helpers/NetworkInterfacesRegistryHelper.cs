@@ -40,8 +40,8 @@ namespace Bririfen.NetworkInformation.Helpers
 				var registryViewToUse =
 					Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
 				string[] tcpipLinkageValueBind;
-				using (var keyTcpipLinkage = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryViewToUse))
-				using (var keyLinkage = OpenRegistryKey(keyTcpipLinkage, TcpipLinkagePath, false))
+				using (var localMachineKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryViewToUse))
+				using (var keyLinkage = OpenRegistryKey(localMachineKey, TcpipLinkagePath, false))
 				{
 					tcpipLinkageValueBind = keyLinkage.GetRegistryValue(BindValueName) as string[];
 				}
@@ -71,15 +71,15 @@ namespace Bririfen.NetworkInformation.Helpers
 			var isAirplaneModeOn = false;
 			try
 			{
-				object soValue;
+				object radioStateValue;
 				using (var airplaneModeStateKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(AirplaneModeStatePath, false))
 				{
-					soValue = airplaneModeStateKey?.GetValue(ValueNameStandard);
+					radioStateValue = airplaneModeStateKey?.GetValue(ValueNameStandard);
 				}
 
-				if (soValue != null)
+				if (radioStateValue != null)
 				{
-					isAirplaneModeOn = Convert.ToBoolean(soValue);
+					isAirplaneModeOn = Convert.ToBoolean(radioStateValue);
 				}
 				else
 				{
@@ -129,7 +129,7 @@ namespace Bririfen.NetworkInformation.Helpers
 
 						tempInterface.NetConfigInstanceId = tempKey.GetRegistryValue(valueNames, NetConfigInstanceIdValueName) as string;
 
-						if (string.Equals(tempInterface.Description, "N/A", StringComparison.Ordinal))
+						if (string.Equals(tempInterface.Description, Native.SetupApiManagement.NotAvailableString, StringComparison.Ordinal))
 						{
 							if (valueNames.ContainsValue(AdapterModelValueName))
 							{
@@ -168,8 +168,8 @@ namespace Bririfen.NetworkInformation.Helpers
 				var registryViewToUse = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
 				int intCurrentMajorVersion;
 				int intCurrentMinorVersion;
-				using (var keyLogicalDisks = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryViewToUse))
-				using (var keyCurrentVersion = OpenRegistryKey(keyLogicalDisks, OsVersionPath, false))
+				using (var localMachineKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryViewToUse))
+				using (var keyCurrentVersion = OpenRegistryKey(localMachineKey, OsVersionPath, false))
 				{
 					var valueNamesCurrentVersion = keyCurrentVersion.GetValueNames();
 					GetCurrentOsVersionInformation(keyCurrentVersion, valueNamesCurrentVersion, out intCurrentMajorVersion, out intCurrentMinorVersion);

@@ -59,9 +59,9 @@ namespace Bririfen.NetworkInformation.Native
             Logger.Debug($"problemCode: {problemCode} (0x{(uint)problemCode:x})");
             Logger.Debug($"flags:       {sbFlags}");
 
-            bool statusIsValid = (uint)problemCode == 0 || problemCode == ConfigManagerProblemCode.Disabled;
+            bool statusIsValid = problemCode == ConfigManagerProblemCode.NoProblem || problemCode == ConfigManagerProblemCode.Disabled;
 
-            bool addDevice = (uint)status != 0 && !status.HasFlag(DeviceInstanceStatus.NotShownInDeviceManager);
+            bool addDevice = status != 0 && !status.HasFlag(DeviceInstanceStatus.NotShownInDeviceManager);
 
             if (((result == ConfigManagerReturnCode.Success) & statusIsValid & addDevice))
             {
@@ -332,16 +332,16 @@ namespace Bririfen.NetworkInformation.Native
             // Loop throughput the available network adapters.
             foreach (KeyValuePair<uint, DeviceInfoData> keyValuePair in deviceInfoDataDictionary)
             {
-                const bool bApplyFilter = true;
+                const bool isOnlyUseFirstEntry = true;
                 DeviceInfoData deviceInfoData = keyValuePair.Value;
 
                 // FriendlyName will also be used as Description.
-                string sFriendlyName = GetDeviceRegistryProperty(hDeviceInfoSet, deviceInfoData, DevicePropertyCode.FriendlyName, bApplyFilter);
+                string sFriendlyName = GetDeviceRegistryProperty(hDeviceInfoSet, deviceInfoData, DevicePropertyCode.FriendlyName, isOnlyUseFirstEntry);
 
                 var networkInterface = new NetworkInterface
                 {
-                    DriverKey = GetDeviceRegistryProperty(hDeviceInfoSet, deviceInfoData, DevicePropertyCode.Driver, bApplyFilter),
-                    HardwareId = GetDeviceRegistryProperty(hDeviceInfoSet, deviceInfoData, DevicePropertyCode.HardwareId, bApplyFilter),
+                    DriverKey = GetDeviceRegistryProperty(hDeviceInfoSet, deviceInfoData, DevicePropertyCode.Driver, isOnlyUseFirstEntry),
+                    HardwareId = GetDeviceRegistryProperty(hDeviceInfoSet, deviceInfoData, DevicePropertyCode.HardwareId, isOnlyUseFirstEntry),
                     Description = sFriendlyName,
                     Name = sFriendlyName
                 };

@@ -27,8 +27,7 @@ namespace Bririfen.NetworkInformation.Native
                 WlanCloseHandle(clientHandlePtr);
             }
 
-            var signalStrengthPercentValue = SignalStrengthHelper.GetPercentFromDbm(returnValue);
-            return signalStrengthPercentValue;
+            return SignalStrengthHelper.GetPercentFromDbm(returnValue);
         }
 
         // Closes a connection to the WLAN(WiFi) service.

@@ -71,7 +71,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension
                 return Manager.WlanProfilesManager.Instance.ExportAllWlanProfiles(interfaceGuid);
             }
             catch (global::Evlelix.DiagnosisPlatform.ConfigAssistServiceExtension.Manager.Exceptions.WlanProfilesManagerException
-                m)
+                exception)
                 /*---
                    $exhandler$
                    type: Evlelix.DiagnosisPlatform.ConfigAssistServiceExtension.Manager.Exceptions.WlanProfilesManagerException
@@ -80,7 +80,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension
                    effect: Return an empty collection.
                    ---*/
             {
-                Logger.Error($"Failed exporting all wlan profiles. Cause: '{m.Message}'", m);
+                Logger.Error($"Failed exporting all wlan profiles. Cause: '{exception.Message}'", exception);
 
                 return Array.Empty<string>();
             }
@@ -102,7 +102,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension
                 return Manager.WlanProfilesManager.Instance.ExportWlanProfile(interfaceGuid, profileName);
             }
             catch (global::Evlelix.DiagnosisPlatform.ConfigAssistServiceExtension.Manager.Exceptions.WlanProfilesManagerException
-                m)
+                exception)
                 /*---
                    $exhandler$
                    type: Evlelix.DiagnosisPlatform.ConfigAssistServiceExtension.Manager.Exceptions.WlanProfilesManagerException
@@ -111,8 +111,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssistServiceExtension
                    effect: Return an empty string.
                    ---*/
             {
-                Logger.Error($"Failed exporting the WLAN Profile {profileName}. Cause: '{m.Message}'");
-                Logger.Debug($"StackTrace:{Environment.NewLine}{m.StackTrace}");
+                Logger.Error($"Failed exporting the WLAN Profile {profileName}. Cause: '{exception.Message}'");
+                Logger.Debug($"StackTrace:{Environment.NewLine}{exception.StackTrace}");
                 return string.Empty;
             }
         }

@@ -45,7 +45,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssistServiceComponents.Helpers
         private static int ExecuteProcess(ExecutableFileHelperOptions options)
         {
             Logger.Info($"Calling ExcecutableFileHelper, method 'ExecuteProcess' with options: {options}...");
-            var exitCode = 0;
+            var exitCode = ExitCodeSuccess;
             using (var process = new Process())
             {
                 process.StartInfo.WorkingDirectory = options.WorkingDirectory;

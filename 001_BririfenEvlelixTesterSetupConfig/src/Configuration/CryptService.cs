@@ -155,9 +155,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration
             }
          }
 
-         var combinedInititializationVectorAndEncrypted = CombineByteArrays(initializationVector, encrypted);
-
-         return combinedInititializationVectorAndEncrypted;
+         return CombineByteArrays(initializationVector, encrypted);
       }
 
       private static System.Tuple<byte[], byte[]> SplitByteArray(byte[] data)
@@ -168,9 +166,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration
          var encrypted = new byte[data.Length - splitBuffer.Length];
          System.Buffer.BlockCopy(data, splitBuffer.Length, encrypted, 0, encrypted.Length);
 
-         var result = System.Tuple.Create(splitBuffer, encrypted);
-
-         return result;
+         return System.Tuple.Create(splitBuffer, encrypted);
       }
    }
 }

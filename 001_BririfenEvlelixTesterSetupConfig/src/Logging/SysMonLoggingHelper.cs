@@ -75,7 +75,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Logging
 
         private static readonly object SyncRoot = new object();
 
-        private static uint sysMonSendFailCounter = 0;
+        private static uint sysMonSendFailCounter = SysMonSendFailCounterResetValue;
 
         public static void SendSysMonLog(SysMonLogParameters parameters)
         {

@@ -12,7 +12,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
         {
         }
 
-        public MessageBoxButtonViewModel(string text, bool visible) : this(text, null, (Action)null, visible, false)
+        public MessageBoxButtonViewModel(string text, bool visible) : this(text, null, null, visible, false)
         {
         }
 
@@ -34,14 +34,14 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
         public MessageBoxButtonViewModel(
             string text,
             bool visible,
-            bool isCancel) : this(text, null, (Action)null, visible, isCancel)
+            bool isCancel) : this(text, null, null, visible, isCancel)
         { }
 
         public MessageBoxButtonViewModel(
             string text,
             string imagePath,
             bool visible,
-            bool isCancel) : this(text, imagePath, (Action)null, visible, isCancel)
+            bool isCancel) : this(text, imagePath, null, visible, isCancel)
         { }
 
 

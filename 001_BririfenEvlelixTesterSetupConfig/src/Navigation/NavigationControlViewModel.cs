@@ -122,7 +122,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Navigation
             // Init and the first Exit, and those get no icon. For example, five pages starting
             // with Init and ending with Exit yield three icons in columns 0, 1 and 2, with IsFirst
             // on column 0 and IsLast on column 2.
-            List<PageId> _pages = new LinkedList<PageId>(pages).ToList();
+            List<PageId> _pages = pages.ToList();
             _ = _pages.Remove(PageId.Init);
             _ = _pages.Remove(PageId.Exit);
             // Every column gets the same star width, so the icons share the bar's width equally.

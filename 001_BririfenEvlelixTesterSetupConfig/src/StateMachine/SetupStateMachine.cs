@@ -167,7 +167,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.StateMachine
             if (this.pageController.Current.ForwardAllowed)
             {
                 var nextPage = this.pageController.Next();
-                pageId = (PageId)(nextPage?.Id ?? PageId.FinalOverview);
+                pageId = nextPage?.Id ?? PageId.FinalOverview;
             }
             else
             {
@@ -204,7 +204,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.StateMachine
             if (this.pageController.Current.ForwardAllowed)
             {
                 var nextPage = this.pageController.Next();
-                pageId = (PageId)(nextPage?.Id ?? PageId.FinalOverview);
+                pageId = nextPage?.Id ?? PageId.FinalOverview;
             }
             else
             {

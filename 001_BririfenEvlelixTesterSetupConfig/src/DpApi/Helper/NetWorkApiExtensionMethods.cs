@@ -123,7 +123,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi.Helper
             if (source is null)
                 return null;
 
-            var networkSettings = new Objects.VehicleNetwork.NetworkSettings
+            return new Objects.VehicleNetwork.NetworkSettings
             {
                 LanSettings = new Objects.VehicleNetwork.LanSettings
                 {
@@ -147,8 +147,6 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi.Helper
                 },
                 WifiSettings = new Objects.VehicleNetwork.WifiSettings()
             };
-
-            return networkSettings;
         }
 
         public static NetworkSettings ToVehicleNetworkSettings(this Objects.VehicleNetwork.NetworkSettings source)

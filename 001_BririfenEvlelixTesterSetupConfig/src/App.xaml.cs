@@ -262,14 +262,14 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist
             var messageBoxWindow = new LoadingProcess(Localization.Resources.MessageBox_OpenShell_Waiting);
             this.Dispatcher?.Invoke(messageBoxWindow.Show);
 
-            var currentWaitingtime = 0;
+            var pollCount = 0;
             // The result is the number of polling cycles, not a time. For example, a waiting time
             // of 30000 ms and a cycle time of 500 ms give 60 checks, each followed by a 500 ms
             // delay. If the waiting time is shorter than one cycle, the integer division gives 0
             // and the loop never runs.
-            var maxiumWaitingTime = Settings.Default.OpenShellWaitingTimeInMilliseconds / Settings.Default.OpenShellCycleTimeInMilliseconds;
+            var maxPollCount = Settings.Default.OpenShellWaitingTimeInMilliseconds / Settings.Default.OpenShellCycleTimeInMilliseconds;
 
-            while (currentWaitingtime < maxiumWaitingTime)
+            while (pollCount < maxPollCount)
             {
                 try
                 {
@@ -290,21 +290,21 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist
 
                     Logger.Debug("Service not started yet...");
                     await Task.Delay(Settings.Default.OpenShellCycleTimeInMilliseconds);
-                    currentWaitingtime++;
+                    pollCount++;
                 }
                 catch (InvalidOperationException)
                 {
                     Logger.Debug("Service not found!");
                     // Setting the counter to the maximum routes a missing service into the same
                     // closing path as a timeout.
-                    currentWaitingtime = maxiumWaitingTime;
+                    pollCount = maxPollCount;
                     break;
                 }
             }
 
             // This is reached both after a real timeout and when the service is missing. The
             // closing window stays up for one more full waiting time before false is returned.
-            if (maxiumWaitingTime == currentWaitingtime)
+            if (maxPollCount == pollCount)
             {
                 this.Dispatcher.Invoke(messageBoxWindow.Hide);
                 Window messageBoxWindowClosingApp = new ConfigAssistClosingWindow(this.messageBoxService);

@@ -74,19 +74,19 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.DpApi
         /// <returns>The country ISO.</returns>
         public string GetCountryIso()
         {
-            var currentCultureInfo = CultureInfo.CurrentCulture.Name;
+            var countryIso = CultureInfo.CurrentCulture.Name;
 
             try
             {
-                currentCultureInfo = this.platformApi.GetCountryISO();
-                Logger.Debug($"Platform API 'GetCountryISO' returned '{currentCultureInfo}'");
+                countryIso = this.platformApi.GetCountryISO();
+                Logger.Debug($"Platform API 'GetCountryISO' returned '{countryIso}'");
             }
             catch (Exception ex) when (this.HandleException(ex, nameof(this.platformApi.GetCountryISO)))
             {
-                // nothing to to, because the 'cultureInfo' is alread set to the default Culture.
+                // nothing to to, because 'countryIso' is alread set to the default Culture.
             }
 
-            return currentCultureInfo;
+            return countryIso;
         }
 
         /// <summary>

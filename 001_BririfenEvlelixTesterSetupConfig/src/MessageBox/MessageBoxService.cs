@@ -61,7 +61,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
         /// <summary>
         /// Local message box support button icon path.
         /// </summary>
-        private static readonly string ButtonSupport = 
+        private static readonly string ButtonIconSupportPath = 
             $"{ButtonIconFolder}btn_support.svg";
 
         /// <summary>
@@ -382,7 +382,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
                 MessageBoxButtonViewModel,
                 MessageBoxButtonViewModel
                 ) buttons = new(
-                    this.GetMessageBoxButtonViewModel(),
+                    this.CreateSupportButtonViewModel(),
                     new MessageBoxButtonViewModel(Resources.Common_Button_Change, ButtonIconEditPath, changeAction, true),
                     new MessageBoxButtonViewModel(),
                     new MessageBoxButtonViewModel(Resources.Common_Button_Skip, ButtonIconSkipPath, skipAction, true));
@@ -422,7 +422,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
                 MessageBoxButtonViewModel,
                 MessageBoxButtonViewModel
                 ) buttons = new(
-                    this.GetMessageBoxButtonViewModel(),
+                    this.CreateSupportButtonViewModel(),
                     new MessageBoxButtonViewModel(Resources.Common_Button_Change, ButtonIconEditPath, changeAction, true),
                     new MessageBoxButtonViewModel(Resources.Common_Button_Skip, ButtonIconSkipPath, skipAction, true),
                     new MessageBoxButtonViewModel(Resources.Common_Button_ApplyNevertheless, ButtonIconNextPath, applyAction, true));
@@ -459,7 +459,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
                 MessageBoxButtonViewModel,
                 MessageBoxButtonViewModel
                 ) buttons = new(
-                    this.GetMessageBoxButtonViewModel(),
+                    this.CreateSupportButtonViewModel(),
                     new MessageBoxButtonViewModel(),
                     new MessageBoxButtonViewModel(Resources.Common_Button_Ok, true),
                     new MessageBoxButtonViewModel());
@@ -509,7 +509,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
                 MessageBoxButtonViewModel,
                 MessageBoxButtonViewModel
                 ) buttons = new(
-                    this.GetMessageBoxButtonViewModel(),
+                    this.CreateSupportButtonViewModel(),
                     new MessageBoxButtonViewModel(),
                     new MessageBoxButtonViewModel(Resources.Common_Button_Ok, okAction, true),
                     new MessageBoxButtonViewModel());
@@ -707,7 +707,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
                 MessageBoxButtonViewModel,
                 MessageBoxButtonViewModel
                 ) buttons = new(
-                    this.GetMessageBoxButtonViewModel(),
+                    this.CreateSupportButtonViewModel(),
                     new MessageBoxButtonViewModel(),
 
                     new MessageBoxButtonViewModel(Resources.Common_Button_Change, ButtonIconEditPath, changeAction, true),
@@ -1022,7 +1022,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
                 MessageBoxButtonViewModel,
                 MessageBoxButtonViewModel
                 ) buttons = new(
-                    this.GetMessageBoxButtonViewModel(),
+                    this.CreateSupportButtonViewModel(),
                     new MessageBoxButtonViewModel(Resources.Common_Button_Yes, ButtonIconVciRecoverPath, okAction, true),
                     new MessageBoxButtonViewModel(),
                     new MessageBoxButtonViewModel(Resources.Common_Button_Cancel, ButtonIconCancelPath, true, true));
@@ -1143,11 +1143,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.MessageBox
             };
         }
 
-        private MessageBoxButtonViewModel GetMessageBoxButtonViewModel()
+        private MessageBoxButtonViewModel CreateSupportButtonViewModel()
         {
             return new MessageBoxButtonViewModel(
                 Resources.Common_Button_Support,
-                ButtonSupport,
+                ButtonIconSupportPath,
                 () => this.supportToolHandling.StartSupportTool(),
                 this.supportToolHandling.IsSupportToolEnabledAndExecutable);
         }

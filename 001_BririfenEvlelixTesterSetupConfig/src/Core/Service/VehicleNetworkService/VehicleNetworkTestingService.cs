@@ -24,8 +24,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service.VehicleNetworkS
         private readonly IPAddress _emptyIpAddress = new IPAddress(new byte[4]);
         private readonly int _maxRetriesForDhcp = 5;
         private readonly double _retryAttempForDhcpInMilliSeconds = 1500;
-        private readonly int _xusPort = Properties.Settings.Default.VehicleNetworkCheckRdsUriPort;
-        private readonly string _xusRetusStatePath = Properties.Settings.Default.VehicleNetworkCheckRdsUriPath;
+        private readonly int _rdsCheckPort = Properties.Settings.Default.VehicleNetworkCheckRdsUriPort;
+        private readonly string _rdsCheckPath = Properties.Settings.Default.VehicleNetworkCheckRdsUriPath;
 
         public VehicleNetworkTestingService(
             IHttpWebRequestFactory httpWebRequestFactory,
@@ -149,8 +149,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Core.Service.VehicleNetworkS
                 return new UriBuilder
                 {
                     Host = rdsAddress,
-                    Port = _xusPort,
-                    Path = _xusRetusStatePath
+                    Port = _rdsCheckPort,
+                    Path = _rdsCheckPath
                 }.Uri;
             }
             catch (Exception e) when (e is ArgumentException || e is UriFormatException)

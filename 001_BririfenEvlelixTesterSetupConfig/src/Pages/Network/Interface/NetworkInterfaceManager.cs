@@ -242,16 +242,14 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Interface
 
         private string GetValidHardwareIdFromList(List<NetworkAdapter> hardwareAdapterList)
         {
-            var findGuid = hardwareAdapterList
+            var hardwareId = hardwareAdapterList
                 .FirstOrDefault(hardwareAdapter => _networkRegistryHelper.GetNetworkConfigurationIdFromHardwareId(hardwareAdapter.HardwareId) != null)?.HardwareId;
-            var address = findGuid ?? GetFallbackHardwareId(hardwareAdapterList);
-            return address;
+            return hardwareId ?? GetFallbackHardwareId(hardwareAdapterList);
         }
 
         private SettingsIp Ipv4SettingsFromInterface(string interfacConfigId)
         {
-            var settingsIp = _networkRegistryHelper.GetIpSettingsForHardwareId(interfacConfigId);
-            return settingsIp;
+            return _networkRegistryHelper.GetIpSettingsForHardwareId(interfacConfigId);
         }
 
         private HardwareAdapterListDto LoadHardwareAdapterListFromFile()

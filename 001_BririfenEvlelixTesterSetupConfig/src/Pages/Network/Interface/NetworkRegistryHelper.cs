@@ -154,7 +154,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Interface
                 ip.IpAutomatic = enableDhcp == 1;
             }
 
-            Logger.Debug($@"Reading IP settings from Registry key: {(string)networkConfigurationKey?.ToString()}");
+            Logger.Debug($@"Reading IP settings from Registry key: {networkConfigurationKey?.ToString()}");
 
             ip.Ip = GetValueFromRegistryKey(networkConfigurationKey, valueNamesArray, RegistryValueIpAddress);
             ip.Subnetmask = GetValueFromRegistryKey(networkConfigurationKey, valueNamesArray, RegistryValueSubnetMask);
@@ -221,11 +221,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Interface
             string valueName)
         {
             var valueString = string.Empty;
-            foreach (var explorerSubKeyName in valueNamesArray)
+            foreach (var existingValueName in valueNamesArray)
             {
-                if (explorerSubKeyName.Equals(valueName, StringComparison.OrdinalIgnoreCase))
+                if (existingValueName.Equals(valueName, StringComparison.OrdinalIgnoreCase))
                 {
-                    var subkeyValue = networkConfigurationKey.GetValue(explorerSubKeyName) as string[];
+                    var subkeyValue = networkConfigurationKey.GetValue(existingValueName) as string[];
                     if (subkeyValue.Any())
                     {
                         valueString = subkeyValue.First();

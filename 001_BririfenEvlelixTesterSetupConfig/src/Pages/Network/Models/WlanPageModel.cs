@@ -406,10 +406,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Models
 
       try
       {
-        if (Guid.TryParse(this.networkInterfaceManager.WlanConfigurationId, out Guid myGuid))
+        if (Guid.TryParse(this.networkInterfaceManager.WlanConfigurationId, out Guid wlanInterfaceGuid))
         {
           profileXmlString = this.configAssistServiceHelper
-            .GetWlanProfileXmlString(myGuid, wlanSsid);
+            .GetWlanProfileXmlString(wlanInterfaceGuid, wlanSsid);
         }
       }
       catch (ConfigAssistServiceException cae)

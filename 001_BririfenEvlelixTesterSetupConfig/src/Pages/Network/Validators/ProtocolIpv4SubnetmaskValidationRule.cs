@@ -31,16 +31,16 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Validators
         /// </returns>
         public static ValidationResult ValidateIpv4Subnetmask(string binarySubnetmask)
         {
-            bool countSmartly = true;
+            bool isInLeadingOnes = true;
 
             char[] binarySubnetmaskChars = binarySubnetmask.ToCharArray();
             foreach (char character in binarySubnetmaskChars)
             {
-                if (countSmartly == true)
+                if (isInLeadingOnes == true)
                 {
                     if (character == '0')
                     {
-                        countSmartly = false;
+                        isInLeadingOnes = false;
                     }
                     else if (character != '1')
                     {

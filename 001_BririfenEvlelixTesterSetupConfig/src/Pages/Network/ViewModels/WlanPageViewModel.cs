@@ -438,8 +438,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.ViewModels
 
             if (Model.SelectedWlanNetwork.Security != WlanSecurity.Open)
             {
-                bool isWlanPopupKeyordValid = ValidationViewModel.IsValidWlanPopupKeyword;
-                if (isWlanPopupKeyordValid == false)
+                if (!ValidationViewModel.IsValidWlanPopupKeyword)
                 {
                     string errorMessage = string.Format(Resources.Network_Error_Wlan_ConnectionFailed_Description, Model.SelectedWlanNetwork.DecodedSsid);
                     messageBoxService.ShowErrorMessage(ValidationViewModel.ValidationSelectedWlanNetworkKey, Resources.Common_Error, errorMessage);

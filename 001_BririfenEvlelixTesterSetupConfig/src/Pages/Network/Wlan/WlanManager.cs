@@ -401,11 +401,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
                     var connectingNetwork = new WlanNetwork(connectionAttemptNetwork);
                     ConnectionAttemptNetwork = null;
                     // case: current connection is not disconnected, e.g. when switching between networks.
-                    var doNotFireEvent = !connectingNetwork.Equals(connectedWlanNetwork)
+                    var hasAttemptFailed = !connectingNetwork.Equals(connectedWlanNetwork)
                                          && !connectingNetwork.DecodedSsid.Equals(
                                              connectedWlanNetwork.DecodedSsid,
                                              StringComparison.Ordinal);
-                    if (doNotFireEvent)
+                    if (hasAttemptFailed)
                     {
                         connectingNetwork.State = WlanConnectionState.Disconnected;
                         // With candidates left, the next one is started and its Connecting entry
@@ -499,8 +499,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Wlan
                 var queuedNetwork = connectingNetworkQueue[i];
                 if (queuedNetwork != null)
                 {
-                    var queuedNetworkComparer = new WlanNetwork(queuedNetwork) { WlanSsid = queuedNetwork.DecodedSsid };
-                    connectingNetworkQueue.Add(queuedNetworkComparer);
+                    var plainSsidVariant = new WlanNetwork(queuedNetwork) { WlanSsid = queuedNetwork.DecodedSsid };
+                    connectingNetworkQueue.Add(plainSsidVariant);
                 }
             }
         }

@@ -135,9 +135,8 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Interface.Hard
                 enumerator = "PCI";
             }
 
-            var deviceInformationSet = new DeviceInformationSetHandle(SetupApiWrapper.GetDeviceInformationSet(IntPtr.Zero, enumerator, IntPtr.Zero,
+            return new DeviceInformationSetHandle(SetupApiWrapper.GetDeviceInformationSet(IntPtr.Zero, enumerator, IntPtr.Zero,
                 Enumerations.GetDeviceInformationSetFlags.Present | Enumerations.GetDeviceInformationSetFlags.AllClasses));
-            return deviceInformationSet;
         }
     }
 }

@@ -151,7 +151,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Connections
             if (this.Mappings.Count > index)
             {
                 var filePath = this.Mappings[index].FilePath ?? string.Empty;
-                filePath = index == 0 ? filePath : $"\"{filePath}\"";
+                filePath = index == FunctionNoneIndex ? filePath : $"\"{filePath}\"";
                 Logger.Debug($@"Getting file path '{filePath}' for selected index '{index}'...");
                 return filePath;
             }

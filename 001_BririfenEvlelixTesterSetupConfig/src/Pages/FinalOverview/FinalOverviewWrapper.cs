@@ -152,7 +152,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.FinalOverview
                 return;
             }
 
-            var sn = vci.SerialNumber == 0 ? EmptyVciSerialNumberString : vci.SerialNumber.ToString();
+            var sn = vci.SerialNumber == Vci.VciModel.NoSerialNumber ? EmptyVciSerialNumberString : vci.SerialNumber.ToString();
             viewModel.SetVciSerialNumber(sn);
         }
 

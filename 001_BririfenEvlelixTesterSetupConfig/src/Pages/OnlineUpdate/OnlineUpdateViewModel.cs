@@ -49,7 +49,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate
                     return PageState.PartlyComplete;
                 }
 
-                bool notUnified = StateRetailDataStorage == CheckConnectionState.Success && StateBackend == CheckConnectionState.Success;
+                bool areBothChecksSuccessful = StateRetailDataStorage == CheckConnectionState.Success && StateBackend == CheckConnectionState.Success;
                 bool notInitialized = StateRetailDataStorage == CheckConnectionState.None && StateBackend == CheckConnectionState.None;
                 bool checkInProgress = StateRetailDataStorage == CheckConnectionState.InProgress || StateBackend == CheckConnectionState.InProgress;
 
@@ -58,7 +58,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate
                     return PageState.Init;
                 }
 
-                return notUnified ? PageState.Complete : PageState.Error;
+                return areBothChecksSuccessful ? PageState.Complete : PageState.Error;
 
             }
         }

@@ -217,8 +217,7 @@ public class VciViewModel : ViewModel<VciModel>, IDisposable
     {
         this.LogSysMonVciPaired();
 
-        // For the unsigned serial this is the same test as != NoSerialNumber.
-        if (this.Model.Config.SerialNumber > 0)
+        if (this.Model.Config.SerialNumber != NoSerialNumber)
         {
             this.messageBoxService.ShowCustomMessageBox(Localization.VCI_Pairing_Overwrite_Description,
                 Localization.VCI_Pairing_Overwrite_Title, string.Empty, MessageBoxType.Warning, this.StartPairing,

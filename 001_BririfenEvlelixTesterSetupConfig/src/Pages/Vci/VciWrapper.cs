@@ -191,11 +191,11 @@ public class VciWrapper : ISetupPage<ConfigVci>, IDisposable
     /// </summary>
     private void SetSkipAndApplyButtonEnabled()
     {
-        bool isPairingRequired = this.ViewModel.Model.IsPairedSuccessfully;
+        bool isPaired = this.ViewModel.Model.IsPairedSuccessfully;
 
         this.mediator.NotifyColleagues(
             MediatorMessage.SetSkipAndApplyButtonsEnabled,
-            (!isPairingRequired, isPairingRequired, PageId.Vci));
+            (!isPaired, isPaired, PageId.Vci));
     }
 
     private void UpdateVciPageState(bool isOnVciPage)

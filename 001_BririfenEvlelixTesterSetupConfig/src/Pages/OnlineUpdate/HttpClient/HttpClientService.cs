@@ -29,9 +29,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.OnlineUpdate.HttpClien
             }
 
             var serializedContent = JsonConvert.SerializeObject(request);
-            var httpContent = new StringContent(serializedContent, Encoding.UTF8, "application/json");
-
-            return httpContent;
+            return new StringContent(serializedContent, Encoding.UTF8, "application/json");
         }
 
         /// <inheritdoc />

@@ -583,10 +583,10 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist
                 }
                 catch (Exception ex)
                 {
-                    Logger.Fatal("An exception occurred during the startup of the application.", ex);
+                    // Any other exception ends in the same error window as a SetupException; its
+                    // OK button shuts the application down.
                     this.LogSysMonError(SysMonErrorCode.CriticalError);
-                    System.Windows.MessageBox.Show(ex.Message, Localization.Resources.Main_Title, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
-                    this.Shutdown();
+                    this.ShowStartupErrorWindow(new CoreException(Localization.Resources.Common_Error_Critical, Localization.Resources.Common_Error_Critical_Description, ex.Message, ErrorCode.Unknown, ex));
                 }
             }, DispatcherPriority.ApplicationIdle);
         }

@@ -44,6 +44,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Tests
             Assert.Equal("wifi secret", imported.Network.Wifi.Password);
             Assert.Equal("Workshop", imported.Network.Wifi.Ssid);
             Assert.Equal(4711u, imported.Vci.SerialNumber);
+
+            // The exported object keeps its plain passwords, so a second export of it imports the same.
+            Service(ConfigAssistMode.OpenShellWithXdVci).ExportConfigurationXml(path, config);
+            Assert.Equal("proxy secret", config.Network.Proxy.Password);
+            Assert.Equal("wifi secret", Service(ConfigAssistMode.OpenShellWithXdVci).ImportConfigurationXml(path).Network.Wifi.Password);
         }
 
         [Fact]

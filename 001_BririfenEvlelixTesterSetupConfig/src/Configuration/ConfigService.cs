@@ -168,6 +168,11 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Configuration
                     ErrorCode.Export,
                     e);
             }
+            finally
+            {
+                // Only the file holds the encrypted values; the caller's configuration gets its plain ones back.
+                this.Decrypt(config);
+            }
 
             return fileInfo;
         }

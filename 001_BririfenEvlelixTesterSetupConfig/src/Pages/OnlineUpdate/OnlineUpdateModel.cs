@@ -55,6 +55,7 @@ public class OnlineUpdateModel : INotifyPropertyChanged
     /// </summary>
     private static readonly List<String> PropertyChangedIgnoreList = new List<String> {
         nameof(IsConfigurationChanged),
+        nameof(IsConnectionButtonEnabled),
         nameof(RdsAddress),
         nameof(IsValidRdsAddress),
         nameof(ValidationRdsAddress),
@@ -425,6 +426,9 @@ public class OnlineUpdateModel : INotifyPropertyChanged
 
         this.LoadConfiguration();
         this.SetInitialValuesFromConfiguration();
+        // Cleared after the initial values have been applied, since setting them raises
+        // notifications that set the flag.
+        this.IsConfigurationChanged = false;
 
         // checks connection in automatic on opening
         // same logic is in method ValidateRdsAddress
@@ -648,11 +652,10 @@ public class OnlineUpdateModel : INotifyPropertyChanged
         this.StateRetailDataStorage = CheckConnectionState.InProgress;
         this.StateBackend = CheckConnectionState.InProgress;
 
-        _ = Task.Run(() => this.xusService.AdjustConfigurationInDependencyXusMode(this.OnlineUpdateSettings)).ContinueWith(
+        _ = Task.Run(() => this.xusService.AdjustConfigurationInDependencyXusMode(this.onlineUpdateConfigManager.Read())).ContinueWith(
             (prozess) =>
             {
-                // The continuation only runs on successful completion, so this status test always
-                // passes inside it.
+                // A failed read or adjustment ends the busy state with both checks failed.
                 if (prozess.Status == TaskStatus.RanToCompletion)
                 {
                     this.OnlineUpdateSettings = prozess.Result;
@@ -663,7 +666,15 @@ public class OnlineUpdateModel : INotifyPropertyChanged
                     // raises notifications that set the flag.
                     this.IsConfigurationChanged = false;
                 }
-            }, TaskContinuationOptions.OnlyOnRanToCompletion);
+                else
+                {
+                    Logger.Error("Adjusting the settings by the XUS service failed.", prozess.Exception);
+                    this.StateRetailDataStorage = CheckConnectionState.Failure;
+                    this.StateBackend = CheckConnectionState.Failure;
+                    this.SetPropertyDependingOnConnection();
+                    this.IsWorking = false;
+                }
+            });
     }
 
     private void SetInitialValues(Boolean isOnlineUpdateEnabled, String serverUrl, String storedUrl)

@@ -126,7 +126,7 @@ namespace Bririfen.Evlelix.TesterSetup.ConfigAssist.Pages.Network.Interface
                 properties.UnicastAddresses?.FirstOrDefault(u => u.Address.AddressFamily == AddressFamily.InterNetwork)?.DhcpLeaseLifetime));
             var adapterSettings = new Usb2LanAdapterIpSettings
             {
-                DhcpEnabled = properties.UnicastAddresses?.FirstOrDefault() != null && properties.UnicastAddresses.FirstOrDefault().IsTransient,
+                DhcpEnabled = properties.GetIPv4Properties().IsDhcpEnabled,
                 DnsAutomatic = properties.IsDnsEnabled,
                 DnsServer = properties.DnsAddresses.FirstOrDefault(u => u.AddressFamily == AddressFamily.InterNetwork),
                 Gateway = properties.GatewayAddresses.FirstOrDefault(u => u.Address.AddressFamily == AddressFamily.InterNetwork)?.Address,
